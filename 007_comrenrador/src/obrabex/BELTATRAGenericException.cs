@@ -1,0 +1,10 @@
+using System;
+namespace com.renrador.obrabex
+{
+	internal class BELTATRAGenericException : Exception
+    {
+		public BELTATRAGenericException()
+		{
+		}
+    }
+}
