@@ -557,7 +557,7 @@ namespace com.renrador.obrabex
                             }
                             // COM components cause this
                         }
-                        catch (FileNotFoundException e)
+                        catch (System.IO.FileNotFoundException e)
                         {
                             try
                             {
@@ -619,7 +619,7 @@ namespace com.renrador.obrabex
                         }
                         // COM components cause this
                     }
-                    catch (FileNotFoundException e)
+                    catch (System.IO.FileNotFoundException e)
                     {
                         Ret.Add(assemblyNames[i]);
                         try

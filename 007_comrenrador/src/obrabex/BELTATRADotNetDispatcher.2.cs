@@ -25,7 +25,7 @@ namespace com.renrador.obrabex
 			// These defaults mean "run on the calling thread". They change only if a
 			// ThreadIDWrapper is found in the call context.
 			bool toThread = false;
-			int threadID = 0;
+			byte[] threadID = null;
 
 			try
 			{
@@ -169,7 +169,7 @@ namespace com.renrador.obrabex
 		public Object refOutStaticCall(String className, String methodName, String[] signature, Object args)
 		{
 			bool toThread = false;
-			int threadID = 0;
+			byte[] threadID = null;
 			try
 			{
 				// The thread routing rule here is the same as in objectStaticCall.

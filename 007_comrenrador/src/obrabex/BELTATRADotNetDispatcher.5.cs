@@ -14,11 +14,8 @@ using System.Runtime.Remoting.Messaging;
 using System.Security.Cryptography;
 namespace com.renrador.obrabex
 {
-	public class BELTATRADotNetDispatcher : MarshalByRefObject, IJNBDotNetDispatcher 
+	public partial class BELTATRADotNetDispatcher : MarshalByRefObject, IJNBDotNetDispatcher 
 	{
-		private ObjectRegistry objectRegistry;
-
-		private static ThreadTrueInvoker threadTrueInvoker;
 
 		
 		#region getters

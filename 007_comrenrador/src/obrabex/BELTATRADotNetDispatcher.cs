@@ -7,12 +7,10 @@ namespace com.renrador.obrabex
 	using System.Runtime.Remoting.Channels.Tcp;     //for TcpChannel
 	using System.Runtime.Remoting.Lifetime;         //for ILease
 	using System.Runtime.Remoting.Messaging;
-	using com.renrador.jnblib;
 
 	public partial class BELTATRADotNetDispatcher : MarshalByRefObject, IJNBDotNetDispatcher {
 		private ObjectRegistry objectRegistry;
 
-		private static ThreadTrueInvoker threadTrueInvoker;
 
 		/// <summary>
 		/// Ensure that this class lives forever by overriding InitializeLifetimeService<br/>

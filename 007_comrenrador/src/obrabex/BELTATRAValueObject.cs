@@ -65,15 +65,15 @@ namespace com.renrador.obrabex
 
                 switch (scheme)
                 {
-                    case ClassInfo.DATETIME_SCHEME:
+                    case ClassInfo.MAPPED_DATE:
                         Int64 dotNetTicks = info.GetInt64("dotNetTicks");
                         ht["dotNetTicks"] = dotNetTicks;
                         break;
-                    case ClassInfo.DECIMAL_SCHEME:
+                    case ClassInfo.MAPPED_DECIMAL:
                         string decimalString = info.GetString("decimalString");
                         ht["decimalString"] = decimalString;
                         break;
-                    case ClassInfo.ARRAYLIST_SCHEME:
+                    case ClassInfo.MAPPED_ARRAYLIST:
                         // Entries are numbered from 1, so a list of three items uses
                         // value1..value3, matching the counter in GetObjectData.
                         for (int i = 1; i <= numEntries; i++)
@@ -93,7 +93,7 @@ namespace com.renrador.obrabex
                             catch (SerializationException) { }
                         }
                         break;
-                    case ClassInfo.HASHTABLE_SCHEME:
+                    case ClassInfo.MAPPED_HASHTABLE:
                         for (int i = 1; i <= numEntries; i++)
                         {
                             string keyName = "key" + i;
@@ -155,7 +155,7 @@ namespace com.renrador.obrabex
 
                 switch (ClassInfo.getMappingScheme(theType))
                 {
-                    case ClassInfo.DATETIME_SCHEME:
+                    case ClassInfo.MAPPED_DATE:
                         numEntries = (int)ht["numEntries"];
 
                         Int64 dotNetTicks = (Int64)ht["dotNetTicks"];
@@ -168,7 +168,7 @@ namespace com.renrador.obrabex
                         DateTime datetime = new DateTime(dotNetTicks);
                         nativeImplProperty.SetValue(coreObject, datetime, new object[0]);
                         break;
-                    case ClassInfo.DECIMAL_SCHEME:
+                    case ClassInfo.MAPPED_DECIMAL:
                         numEntries = (int)ht["numEntries"];
 
                         string decimalString = (string)ht["decimalString"];
@@ -176,7 +176,7 @@ namespace com.renrador.obrabex
                         nativeImplProperty.SetValue(coreObject, decimalNum, new object[0]);
                         break;
 
-                    case ClassInfo.ARRAYLIST_SCHEME:
+                    case ClassInfo.MAPPED_ARRAYLIST:
                         ArrayList alObj = new ArrayList();                        
                         numEntries = (int)ht["numEntries"];
                         for (int i = 1; i <= numEntries; i++)
@@ -210,7 +210,7 @@ namespace com.renrador.obrabex
                         }
                         nativeImplProperty.SetValue(coreObject, alObj, new object[0]);
                         break;
-                    case ClassInfo.HASHTABLE_SCHEME:
+                    case ClassInfo.MAPPED_HASHTABLE:
                         Hashtable htObj = new Hashtable();
                         numEntries = (int)ht["numEntries"];
                         for (int i = 1; i <= numEntries; i++)
@@ -485,7 +485,7 @@ namespace com.renrador.obrabex
 
                 switch (mappedScheme)
                 {
-                    case ClassInfo.DATETIME_SCHEME:
+                    case ClassInfo.MAPPED_DATE:
                         info.AddValue("numEntries", 1, typeof(int));
                         DateTime theDate = (DateTime)nativeObject;
                         // Dates are sent as UTC ticks. The reader converts them back to its local
@@ -494,13 +494,13 @@ namespace com.renrador.obrabex
                         Int64 dotNetTicks = theDate.Ticks;
                         info.AddValue("dotNetTicks", dotNetTicks, typeof(Int64));
                         break;
-                    case ClassInfo.DECIMAL_SCHEME:
+                    case ClassInfo.MAPPED_DECIMAL:
                         info.AddValue("numEntries", 1, typeof(int));
                         decimal decimalNum = (decimal)nativeObject;                    
                         string decimalString = decimalNum.ToString();
                         info.AddValue("decimalString", decimalString, typeof(String));
                         break;
-                    case ClassInfo.ARRAYLIST_SCHEME:
+                    case ClassInfo.MAPPED_ARRAYLIST:
                         ArrayList alObj = (ArrayList)nativeObject;
                         int numEntries = alObj.Count;
                         info.AddValue("numEntries", numEntries, typeof(int));
@@ -515,7 +515,7 @@ namespace com.renrador.obrabex
                             current++;
                         }
                         break;
-                    case ClassInfo.HASHTABLE_SCHEME:
+                    case ClassInfo.MAPPED_HASHTABLE:
                         Hashtable htObj = (Hashtable)nativeObject;
                         numEntries = htObj.Count;
                         info.AddValue("numEntries", numEntries, typeof(int));

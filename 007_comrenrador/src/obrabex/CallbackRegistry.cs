@@ -75,7 +75,7 @@ namespace com.renrador.obrabex
             // Runs outside the lock and only for newly assigned IDs, so each registered callback
             // raises the client limit exactly once.
             TcpClientFactory.incrMaxClients();
-            if (CallbackType.SYNCHRONOUS_CALLBACK == callbackType)
+            if (CallbackType.sync == callbackType)
             {
                 CallbackListener listener = new CallbackListener(ID, theCallback);
                 ThreadStart ts = new ThreadStart(listener.listenerThread);

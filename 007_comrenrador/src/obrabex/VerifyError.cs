@@ -2,7 +2,6 @@ using System;
 using System.Security;
 
 
-using java.lang;
 
 namespace com.renrador.obrabex
 {

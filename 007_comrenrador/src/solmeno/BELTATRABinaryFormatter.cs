@@ -908,9 +908,9 @@ namespace com.renrador.solmeno
 		}
 
 		} catch (IndexOutOfRangeException) {
-			throw new IOException(Messages.getMessage("JNBBINARYFORMATTER_2"));
-		} catch (IOException) {
-			throw new IOException(Messages.getMessage("JNBBINARYFORMATTER_2"));
+			throw new System.IO.IOException(Messages.getMessage("JNBBINARYFORMATTER_2"));
+		} catch (System.IO.IOException) {
+			throw new System.IO.IOException(Messages.getMessage("JNBBINARYFORMATTER_2"));
 		}
 
 		return returnVal;

@@ -17,7 +17,7 @@ namespace com.renrador.solmeno
         /// </summary>
         public static IClassInfo createClassInfo(CIOrigination o, string name, AppDomain dotNetAssembliesAppDomain)
         {
-            if (o == CIOrigination.JAVA)
+            if (o == CIOrigination.java)
             {
                 return new ClassInfo(name);
             }
@@ -29,7 +29,7 @@ namespace com.renrador.solmeno
 
         public static IClassInfo createClassInfo(CIOrigination o, string name, string[] allClasses, AppDomain dotNetAssembliesAppDomain)
         {
-            if (o == CIOrigination.JAVA)
+            if (o == CIOrigination.java)
             {
                 throw new NotImplementedException(Messages.getMessage("CLASSINFOFACTORY_1"));
             }

@@ -243,7 +243,16 @@ namespace com.renrador.solmeno
 
         public static void setJavaServer(String name)
         {
-            if (!pm.isServer() && !pm.isTrial())
+            setJavaServer(name, false);
+        }
+
+        /// <summary>
+        /// The runtime's own calls (Overrides visiting each declared Java side and putting the
+        /// caller's back) select among the sides already declared, and skip the user check.
+        /// </summary>
+        internal static void setJavaServer(String name, bool runtimeCall)
+        {
+            if (!runtimeCall && !pm.isServer() && !pm.isTrial())
             {
                 throw new InvalidLicenseException(
                     Messages.getMessage("JAVASIDES_9") + "  " +

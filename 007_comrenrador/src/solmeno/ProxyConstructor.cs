@@ -183,7 +183,7 @@ namespace com.renrador.solmeno
         // Non-Remote constructors never contact Java. A parameterless one chains to the base and
         // marks the object as local. Any constructor with parameters throws
         // NotImplementedException.
-        if (rvo != ReferenceValueOptions.Remote)
+        if (rvo != ReferenceValueOptions.ByReference)
         {
           if (ci.isDefault || genClasses.Length == 0) {
             ilGen.Emit(OpCodes.Ldarg_0);
@@ -330,7 +330,7 @@ namespace com.renrador.solmeno
       ConstructorBuilder cb = null;
       try
       {
-        if (rvo != ReferenceValueOptions.Remote)
+        if (rvo != ReferenceValueOptions.ByReference)
         {
           cb = theClass.DefineConstructor(MethodAttributes.Family |
             MethodAttributes.FamANDAssem | MethodAttributes.HideBySig |

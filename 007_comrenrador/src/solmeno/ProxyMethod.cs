@@ -436,7 +436,7 @@ namespace com.renrador.solmeno {
                 // Instance methods that are not transparent by-reference proxies get a body that
                 // throws NotImplementedException and are marked Obsolete, so they stay callable by
                 // name but are never dispatched to Java.
-                if (!mi.isStatic && rvo != ReferenceValueOptions.ByReferenceTransparent) {
+                if (!mi.isStatic && rvo != ReferenceValueOptions.ByReference) {
 
                     ILGenerator mBuilderGenerator = mBuilder2.GetILGenerator();
 
