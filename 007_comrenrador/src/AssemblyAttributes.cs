@@ -10,3 +10,5 @@ using System.Security;
 [assembly: Guid("FA65239A-047D-11E0-8C07-FB2C4724019B")]
 
 #endregion
+
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Tests")]

@@ -9,7 +9,7 @@ namespace com.renrador.solmeno
 
         public static IClassTree createClassTree(CIOrigination o, AppDomain dotNetAssembliesAppDomain)
         {
-            if (o == CIOrigination.JAVA)
+            if (o == CIOrigination.java)
                 return new ClassTree();
             else
             {
@@ -21,7 +21,7 @@ namespace com.renrador.solmeno
 
         public static IClassTree createClassTree(CIOrigination o, String fileName, bool skipMissingClasses, AppDomain dotNetAssembliesAppDomain)
         {
-            if (o == CIOrigination.JAVA)
+            if (o == CIOrigination.java)
                 return new ClassTree(fileName, skipMissingClasses);
             else
                 return (IClassTree) dotNetAssembliesAppDomain.CreateInstanceAndUnwrap("ixvevio", "com.renrador.solmeno.DotNetClassTree", false, 

@@ -232,7 +232,7 @@ namespace com.renrador.solmeno
 				}
 				else if (args[i] == "/sn" || args[i] == "-sn") // DN_EXEMPT
 				{
-					signingAction = Signing.AlwaysSign;
+					signingAction = Signing.sign;
 					keyFile = args[i + 1];
 					// /sn and /snd share keyFile and signingAction, so the last one given wins.
 					if (!File.Exists(keyFile))
@@ -243,7 +243,7 @@ namespace com.renrador.solmeno
 				}
 				else if (args[i] == "/snd" || args[i] == "-snd") // DN_EXEMPT
 				{
-					signingAction = Signing.DelayedSigning;
+					signingAction = Signing.delaySign;
 					keyFile = args[i + 1];
 					if (!File.Exists(keyFile))
 					{
@@ -430,7 +430,7 @@ namespace com.renrador.solmeno
 			this.signingAction = signingAction;
 			// keyFile is only checked for existence when signing is requested; with NoSign it is
 			// stored as given.
-			if (this.signingAction != Signing.NoSign)
+			if (this.signingAction != Signing.dontSign)
 			{
 				// must check key file
 				if (!File.Exists(keyFile))
@@ -609,11 +609,11 @@ namespace com.renrador.solmeno
 				}
 				else if (protocol == "s")
 				{
-					return JavaScheme.Secure;
+					return JavaScheme.sharedmem;
 				}
 				else if (protocol == "b")
 				{
-					return JavaScheme.Basic;
+					return JavaScheme.binary;
 				}
 				else
 				{

@@ -95,7 +95,8 @@ namespace com.renrador.obrabex
 
 		private void release()
 		{
-			if (disposed || beltatraDispatcher == null)
+			// A wrapper of a .NET string, array or enum has no Java object of its own.
+			if (disposed || beltatraDispatcher == null || this is JavaWrapper)
 				return;
 			disposed = true;
 			WeakReference entry = (WeakReference) objMap[objID];

@@ -86,7 +86,7 @@ namespace com.renrador.solmeno
 
         public IServerChannelSink CreateSink(IChannelReceiver channel)
         {
-            IServerChannelSink next = ChannelServices.CreateServerChannelSinkChain(m_Next, channel);
+            IServerChannelSink next = m_Next.CreateSink(channel);
             return new BELTATRABinaryServerFormatterSink(next, channel.GetUrlsForUri("BELTATRADotNetDispatcher")[0]);
         }
 

@@ -1,0 +1,30 @@
+using System.Runtime.Remoting;
+using com.renrador.obrabex;
+using com.renrador.solmeno;
+using com.renrador.transaction;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The licence library's stand-in refuses every checkout; the gated features refuse with it.
+    /// </summary>
+    public class LicenseTests
+    {
+        [Fact]
+        public void LicenseQueryReportsTheRefusal()
+        {
+            Assert.False(LicenseQuery.isValidLicense());
+            Assert.False(LicenseQuery.isTimeLimitedLicense());
+            Assert.StartsWith("No license was granted", LicenseQuery.getInfo());
+        }
+
+        [Fact]
+        public void SeveralJavaSidesAreRefused()
+        {
+            Assert.Throws<InvalidLicenseException>(() => JavaSides.addJavaServer("second", JavaScheme.binary, "localhost", 8090));
+            Assert.Throws<InvalidLicenseException>(() => JavaSides.setJavaServer("default"));
+            Assert.Throws<InvalidLicenseException>(() => JavaSides.resetDefaultJavaServer());
+        }
+    }
+}
