@@ -1,0 +1,46 @@
+using System;
+using BookService;
+using com.renrador.obrabex;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Rules the calls from Java rest on: argument conversion and the .NET object registry.
+    /// </summary>
+    public class RuntimeRulesTests
+    {
+        [Fact]
+        public void ArgumentsFromJavaAreNarrowedToTheDotNetSignature()
+        {
+            // Java has no unsigned types or chars of its own: they arrive widened.
+            Assert.Equal((uint)4294967295, ArgConverter.convertOneArg(4294967295L, typeof(uint)));
+            Assert.Equal((byte)255, ArgConverter.convertOneArg((short)-1, typeof(byte)));
+            Assert.Equal('A', ArgConverter.convertOneArg((ushort)65, typeof(char)));
+            Assert.Equal(42, ArgConverter.convertOneArg(42, typeof(int)));
+            Assert.Null(ArgConverter.convertOneArg(null, typeof(int)));
+        }
+
+        [Fact]
+        public void ArgumentsToJavaAreWidened()
+        {
+            Assert.Equal((short)200, ArgConverter.mapToJavaPrimitive((byte)200));
+            Assert.Equal(4000000000L, ArgConverter.mapToJavaPrimitive(4000000000u));
+        }
+
+        [Fact]
+        public void RegistryGivesOneIdPerObjectAndFindsItAgain()
+        {
+            ObjectRegistry registry = ObjectRegistry.instance;
+            Author author = new Author("Don", "DeLillo");
+            BELTATRADotNetObjID id = (BELTATRADotNetObjID)registry.register(author);
+            Assert.Equal("BookService.Author", id.actualClassName);
+            Assert.Same(id, registry.register(author));
+            Assert.Same(author, registry.lookup(id.dotNetObjID));
+            // An equal but distinct object gets its own id.
+            Assert.NotSame(id, registry.register(new Author("Don", "DeLillo")));
+            // Strings go to Java as they are.
+            Assert.Equal("text", registry.register("text"));
+        }
+    }
+}
