@@ -26,5 +26,14 @@ namespace Tests
             Assert.Throws<InvalidLicenseException>(() => JavaSides.setJavaServer("default"));
             Assert.Throws<InvalidLicenseException>(() => JavaSides.resetDefaultJavaServer());
         }
+
+        [Fact]
+        public void DotNetTransactionsAreRefused()
+        {
+            using (new System.Transactions.TransactionScope())
+            {
+                Assert.Throws<InvalidLicenseException>(() => DotNetTM.enable(System.Transactions.Transaction.Current, 10));
+            }
+        }
     }
 }
