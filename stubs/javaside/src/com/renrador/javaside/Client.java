@@ -5,10 +5,13 @@ package com.renrador.javaside;
 
 import java.io.BufferedReader;
 import java.io.EOFException;
+import java.io.FileDescriptor;
+import java.io.FileOutputStream;
 import java.io.IOException;
 import java.io.InputStream;
 import java.io.InputStreamReader;
 import java.io.OutputStream;
+import java.io.PrintStream;
 import java.lang.reflect.Array;
 import java.math.BigDecimal;
 import java.net.InetAddress;
@@ -54,6 +57,9 @@ public final class Client {
         Fault(int kind, String className, String message) { this.kind = kind; this.className = className; this.message = message; }
     }
 
+    /** Results print in UTF-8 whatever the locale, one line each. */
+    static final PrintStream OUT = new PrintStream(new FileOutputStream(FileDescriptor.out), true, StandardCharsets.UTF_8);
+
     private final InputStream in;
     private final OutputStream out;
     private final List<Object> results = new ArrayList<>();
@@ -81,7 +87,7 @@ public final class Client {
                 c.run(command);
             }
         } catch (IOException e) {
-            System.out.println("error connection: " + oneLine(e.toString()));
+            OUT.println("error connection: " + oneLine(e.toString()));
             System.exit(2);
             return;
         }
@@ -358,7 +364,7 @@ public final class Client {
     // ---------------------------------------------------------------- printing
 
     static void line(String label, String text) {
-        System.out.println(label + " = " + text);
+        OUT.println(label + " = " + text);
     }
 
     static void print(String label, Object v) {
