@@ -35,5 +35,24 @@ namespace Tests
                 Assert.Throws<InvalidLicenseException>(() => DotNetTM.enable(System.Transactions.Transaction.Current, 10));
             }
         }
+    
+        [Fact]
+        public void FailoverIsRefusedButSwitchesFromBehindTheCheck()
+        {
+            BELTATRARemotingConfiguration.Configure();
+            object proxy = new object();
+            FailoverController controller = new FailoverController(proxy);
+            FailoverController.initialize(proxy, "jtcp://localhost:8089/BELTATRADispatcher", "fo");
+            // Configured in App.config, yet refused by the licence.
+            Assert.False(controller.ConfiguredForFailover);
+            Assert.Equal(2, controller.NumTries);
+
+            Assert.False(controller.failOver());
+            Assert.Equal("jtcp://localhost:8092/BELTATRADispatcher", controller.ActiveUrl);
+            Assert.True(controller.failOver());
+            FailoverController.resetFailover("fo");
+            Assert.Equal("jtcp://localhost:8089/BELTATRADispatcher", controller.ActiveUrl);
+            Assert.Throws<FailoverResetException>(() => FailoverController.resetFailover("unknown"));
+        }
     }
 }
