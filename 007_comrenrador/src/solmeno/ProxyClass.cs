@@ -825,7 +825,7 @@ namespace com.renrador.solmeno
 			}
 			if ( retVal == null )
 			{
-				retVal = (Type)typeBuilders[ className ];
+				retVal = (Type)typeBuilders[ NestedClassConverter.javaFullName( className ) ];
 			}
 			if ( !noSubstituteProxy && retVal == null )
 			{
@@ -1071,9 +1071,9 @@ namespace com.renrador.solmeno
 			}
 			if ( useMethodsTable )
 			{
-				// The loop relies on ObjectWrapper being the root of every proxy chain; it stops
-				// there, and a chain that never reaches it ends with a null base.
-				while ( NestedClassConverter.javaFullName(extends.FullName) != "com.renrador.obrabex.ObjectWrapper" )
+				// The loop stops at ObjectWrapper, the root of every proxy chain, or at the end of a
+				// chain that doesn't reach it (a nested interface builder's base is System.Object).
+				while ( extends != null && NestedClassConverter.javaFullName(extends.FullName) != "com.renrador.obrabex.ObjectWrapper" )
 				{	// a typebuilder extends Object by default, look for it
 					string sig = signatureString(methodName, paramTypes, extends);
 					// In table mode a method counts as present if any superclass up to
@@ -1085,7 +1085,7 @@ namespace com.renrador.solmeno
 					extends = extends.BaseType;
 				}
 			} else {
-				while ( NestedClassConverter.javaFullName(extends.FullName) != "com.renrador.obrabex.ObjectWrapper" )
+				while ( extends != null && NestedClassConverter.javaFullName(extends.FullName) != "com.renrador.obrabex.ObjectWrapper" )
 				{	// a typebuilder extends Object by default, look for it
 					try
 					{

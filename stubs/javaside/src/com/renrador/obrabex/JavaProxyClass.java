@@ -56,6 +56,11 @@ public class JavaProxyClass {
         header.append('\n');
     }
 
+    void flags(boolean[] nestedInterfaceFlags) {
+        if (nestedInterfaceFlags != null && nestedInterfaceFlags.length > 0)
+            header.append("nested interface flags: ").append(java.util.Arrays.toString(nestedInterfaceFlags)).append('\n');
+    }
+
     private static String params(String[] types, String[] names, boolean isVarArgs, boolean[] refOrOut) {
         StringBuilder b = new StringBuilder("(");
         int n = types == null ? 0 : types.length;

@@ -8,7 +8,6 @@ import java.io.FileOutputStream;
 import java.io.IOException;
 import java.nio.charset.StandardCharsets;
 import java.util.ArrayList;
-import java.util.Arrays;
 import java.util.List;
 import java.util.jar.Attributes;
 import java.util.jar.JarEntry;
@@ -40,7 +39,7 @@ public class ProxyJarFile {
         if (isFinal) pc.header.append("final\n");
         pc.list("superclass chain", superclassChain);
         pc.list("nested classes", nestedClasses);
-        if (nestedInterfaceFlags != null) pc.header.append("nested interface flags: ").append(Arrays.toString(nestedInterfaceFlags)).append('\n');
+        pc.flags(nestedInterfaceFlags);
         if (isEnum) pc.list("enum constants", enumNames);
         pc.header.append("reference/value: ").append(refValData).append("\nthread true: ").append(isThreadTrue).append('\n');
         classes.add(pc);
@@ -51,7 +50,7 @@ public class ProxyJarFile {
             int refValData, boolean is50Targeted, boolean isFinal, boolean isThreadTrue) {
         JavaProxyClass pc = new JavaProxyClass(className, interfaces);
         pc.list("nested classes", nestedClasses);
-        if (nestedInterfaceFlags != null) pc.header.append("nested interface flags: ").append(Arrays.toString(nestedInterfaceFlags)).append('\n');
+        pc.flags(nestedInterfaceFlags);
         pc.header.append("reference/value: ").append(refValData).append("\nthread true: ").append(isThreadTrue).append('\n');
         classes.add(pc);
         return pc;

@@ -31,7 +31,7 @@ public class ClassInfo {
     /**
      * Row 0: name, superclass (null for interfaces and java.lang.Object), the field, method and
      * constructor counts, throwable, nested, enclosing class, enum, has nested enums. Rows 1-3:
-     * interfaces, modifiers, nested (member) classes. Then 2 rows per field ({declaring class,
+     * interfaces, modifiers, public and protected member classes. Then 2 rows per field ({declaring class,
      * name, type, null}, modifiers), 4 per method ({declaring class, name, return type, varargs},
      * parameter types, modifiers, parameter names), 4 per constructor ({"constructor", declaring
      * class, varargs}, the same three rows), and last the enum constants' names.
@@ -51,9 +51,13 @@ public class ClassInfo {
         if (!c.isInterface())
             for (Constructor<?> k : c.getDeclaredConstructors())
                 if (shown(k.getModifiers()) && !k.isSynthetic()) ctors.add(k);
-        Class<?>[] nested = c.getDeclaredClasses();
+        List<Class<?>> nested = new ArrayList<>();
         boolean nestedEnums = false;
-        for (Class<?> n : nested) nestedEnums |= n.isEnum();
+        for (Class<?> n : c.getDeclaredClasses())
+            if (shown(n.getModifiers())) {
+                nested.add(n);
+                nestedEnums |= n.isEnum();
+            }
         Class<?> sup = c.getSuperclass();
         Class<?> encl = c.getDeclaringClass();
         rows.add(new String[] {c.getName(), sup == null ? null : sup.getName(), "" + fields.size(), "" + methods.size(),
@@ -61,7 +65,7 @@ public class ClassInfo {
                 encl == null ? null : encl.getName(), "" + c.isEnum(), "" + nestedEnums});
         rows.add(names(c.getInterfaces()));
         rows.add(words(c.getModifiers() & (Modifier.classModifiers() | Modifier.INTERFACE)));
-        rows.add(names(nested));
+        rows.add(names(nested.toArray(new Class<?>[0])));
         for (Field f : fields) {
             rows.add(new String[] {f.getDeclaringClass().getName(), f.getName(), f.getType().getName(), null});
             rows.add(words(f.getModifiers() & Modifier.fieldModifiers()));

@@ -24,8 +24,8 @@ import java.util.jar.JarFile;
  * The classes to make proxies of: the classes added and, when asked, their supporting classes
  * (superclass, interfaces, enclosing class, public nested classes and the types of public fields,
  * methods and constructors, followed transitively). printSupportingClasses lists each class once,
- * supertypes before subtypes and enclosing classes before nested ones, with java.lang.Object and
- * java.lang.Class always in it.
+ * java.lang.Object first, then supertypes before subtypes and enclosing classes before nested ones;
+ * java.lang.Class is always in it too.
  */
 public class ClassTree {
     private final Set<Class<?>> classes = new LinkedHashSet<>();
@@ -91,6 +91,7 @@ public class ClassTree {
         classes.add(Class.class);
         List<String> out = new ArrayList<>();
         Set<Class<?>> done = new LinkedHashSet<>();
+        order(Object.class, done, out);   // first: the base of every proxy, interfaces' Constants classes too
         for (Class<?> k : classes) order(k, done, out);
         return out.toArray(new String[0]);
     }
