@@ -23,6 +23,20 @@ namespace Tests
         }
 
         /// <summary>
+        /// Starts the stand-in's server on port and waits until it listens.
+        /// </summary>
+        public static Process Server(int port, string extraClassPath = "")
+        {
+            ProcessStartInfo info = new ProcessStartInfo("java",
+                "-cp " + ClassPath + extraClassPath + " com.renrador.javaside.Server " + port);
+            info.UseShellExecute = false;
+            info.RedirectStandardOutput = true;
+            Process server = Process.Start(info);
+            server.StandardOutput.ReadLine();
+            return server;
+        }
+
+        /// <summary>
         /// Runs the stand-in's client against the .NET side on port, one command a line, and
         /// gives what it printed.
         /// </summary>

@@ -40,15 +40,10 @@ namespace Tests
         [Fact]
         public void LogsThroughLog4jOnTheJavaSide()
         {
-            ProcessStartInfo info = new ProcessStartInfo("java",
-                "-cp " + JavaSide.ClassPath + ":" + Path.Combine(Demo, "java") + " com.renrador.javaside.Server 8087");
-            info.UseShellExecute = false;
-            info.RedirectStandardOutput = true;
-            using (Process javaSide = Process.Start(info))
+            using (Process javaSide = JavaSide.Server(8087, ":" + Path.Combine(Demo, "java")))
             {
                 try
                 {
-                    javaSide.StandardOutput.ReadLine();
                     RunDemo(Demo);
                 }
                 finally
