@@ -132,7 +132,11 @@ namespace com.renrador.obrabex
 		}
 
 		public object[] getValueArray(long[] objIDs, bool isJavaBean) {
-			return null;
+			object[] values = new object[objIDs.Length];
+			for (int i = 0; i < objIDs.Length; i++) {
+				values[i] = getValue(objIDs[i], isJavaBean);
+			}
+			return values;
 		} 
 
 		public void voidStaticCall (string className, string methodName, string[] signature, object args) {

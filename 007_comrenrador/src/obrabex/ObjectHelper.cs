@@ -639,8 +639,9 @@ namespace com.renrador.obrabex
 			return new BELTATRAValueObject(inputObj, byValue);
 		}
 
-		// Proxies are sent as their id plus the Java class name, never as a copy.
-		if (javaObjectType.IsAssignableFrom(inputObj.GetType()))
+		// Proxies, the runtime's own among them, are sent as their id plus the Java class name,
+		// never as a copy.
+		if (javaObjectType.IsAssignableFrom(inputObj.GetType()) || inputObj is ObjectWrapper)
 		{
 			return new BELTATRAObjID(((ObjectWrapper) inputObj).objID, NestedClassConverter.javaFullName(argType.FullName));
 		}

@@ -16,12 +16,15 @@ import java.lang.reflect.Array;
 import java.math.BigDecimal;
 import java.net.InetAddress;
 import java.net.Socket;
+import java.nio.ByteBuffer;
 import java.nio.charset.StandardCharsets;
 import java.util.ArrayList;
 import java.util.Arrays;
 import java.util.Date;
+import java.util.LinkedHashMap;
 import java.util.List;
 import java.util.Map;
+import java.util.UUID;
 
 /**
  * {@code java -cp <classes> com.renrador.javaside.Client <port> [command ...]}
@@ -40,6 +43,12 @@ import java.util.Map;
  * prop $2 ID                                instance property
  * sfield Some.Class name                    static field
  * release $1                                release a handle
+ * setfield $1 name "x" / setprop Some.Class Name 5     set a field or property (instance or static)
+ * refcall Some.Class Divide(17, 5, (System.Int32&)0)   call with ref/out arguments
+ * value $1                                  the object copied by value
+ * thread main call $1 M()                   the call carries the .NET thread id of "main"
+ * listen [async] $1 Event Some.Delegate "answer"       a Java listener on a .NET event
+ * unlisten $2                               remove the listener $2 added
  * </pre>
  * Arguments: "text", 'c', 12 (System.Int32), 12L, 1.5, 1.5f, true, false, null, $n / $n[i] / @id
  * (handles), and (System.Int16)12 to give the .NET type of the parameter. Class names with spaces
@@ -48,7 +57,11 @@ import java.util.Map;
 public final class Client {
     // method ids of the .NET dispatcher (the formatter's JNBD_*_ID table)
     static final int CONSTRUCT = 0, RELEASE = 1, OBJECT_STATIC_CALL = 11, OBJECT_VIRTUAL_CALL = 21,
-            GET_OBJECT_INSTANCE_FIELD = 30, GET_OBJECT_STATIC_FIELD = 48, GET_OBJECT_INSTANCE_PROPERTY = 71;
+            GET_OBJECT_INSTANCE_FIELD = 30, GET_OBJECT_STATIC_FIELD = 48, GET_OBJECT_INSTANCE_PROPERTY = 71,
+            VOID_VIRTUAL_CALL = 12, GET_LONG_INSTANCE_FIELD = 24, SET_OBJECT_INSTANCE_FIELD = 39, SET_OBJECT_STATIC_FIELD = 57,
+            GET_VALUE = 61, SET_OBJECT_INSTANCE_PROPERTY = 80, GET_OBJECT_STATIC_PROPERTY = 89, SET_OBJECT_STATIC_PROPERTY = 98,
+            ADD_STATIC_EVENT = 99, ADD_INSTANCE_EVENT = 100, REMOVE_STATIC_EVENT = 101, REMOVE_INSTANCE_EVENT = 102,
+            REF_OUT_STATIC_CALL = 104, REF_OUT_VIRTUAL_CALL = 105;
 
     /** An exception reply: kind 2 is a .NET exception, 0 and 1 are errors of the .NET side itself. */
     static final class Fault {
@@ -64,8 +77,15 @@ public final class Client {
     private final OutputStream out;
     private final List<Object> results = new ArrayList<>();
     private boolean syntaxErrors;
+    /** The 16-byte .NET thread id the next request carries (command prefix {@code thread <name>}), or null. */
+    private byte[] threadId;
+    /** Java listeners on .NET events, by the label of the command that added them. */
+    private final Map<String, Listener> listeners = new LinkedHashMap<>();
+    private final int port;
+    private String currentLabel;
 
-    Client(InputStream in, OutputStream out) { this.in = in; this.out = out; }
+    /** port: the .NET side's, for the connections of Java listeners. */
+    Client(InputStream in, OutputStream out, int port) { this.in = in; this.out = out; this.port = port; }
 
     public static void main(String[] args) throws IOException {
         if (args.length < 1) {
@@ -80,12 +100,13 @@ public final class Client {
         Client c;
         try (Socket s = new Socket(InetAddress.getByName("127.0.0.1"), Integer.parseInt(args[0]))) {
             s.setTcpNoDelay(true);
-            c = new Client(s.getInputStream(), s.getOutputStream());
+            c = new Client(s.getInputStream(), s.getOutputStream(), Integer.parseInt(args[0]));
             for (String command : commands) {
                 command = command.trim();
                 if (command.isEmpty() || command.startsWith("#")) continue;
                 c.run(command);
             }
+            for (Listener l : c.listeners.values()) l.stop();
         } catch (IOException e) {
             OUT.println("error connection: " + oneLine(e.toString()));
             System.exit(2);
@@ -97,6 +118,7 @@ public final class Client {
     /** Runs one command (once per element when it names $n[*]) and prints its result. */
     void run(String command) throws IOException {
         String label = "$" + (results.size() + 1);
+        currentLabel = label;
         Object result;
         try {
             int star = command.indexOf("[*]");
@@ -154,10 +176,12 @@ public final class Client {
                 return request(GET_OBJECT_INSTANCE_FIELD, target.id, name, "System.Object");
             }
             case "prop": {
-                Wire.Ref target = handle(w.word());
+                Object target = target(w.word());
                 String name = w.word();
                 w.end();
-                return request(GET_OBJECT_INSTANCE_PROPERTY, target.id, name, "System.Object", new String[0], new Object[0]);
+                if (target instanceof Wire.Ref)
+                    return request(GET_OBJECT_INSTANCE_PROPERTY, ((Wire.Ref) target).id, name, "System.Object", new String[0], new Object[0]);
+                return request(GET_OBJECT_STATIC_PROPERTY, target, name, "System.Object", new String[0], new Object[0]);
             }
             case "sfield": {
                 String cls = w.word();
@@ -170,8 +194,69 @@ public final class Client {
                 w.end();
                 return request(RELEASE, target.id);
             }
+            case "setfield": case "setprop": {
+                Object target = target(w.word());
+                String name = w.word();
+                Object[] v = literal(w.rest());
+                boolean field = verb.equals("setfield");
+                if (target instanceof Wire.Ref) {
+                    long id = ((Wire.Ref) target).id;
+                    return field ? request(SET_OBJECT_INSTANCE_FIELD, id, name, v[1], v[0])
+                            : request(SET_OBJECT_INSTANCE_PROPERTY, id, name, v[1], v[0], new String[0], new Object[0]);
+                }
+                return field ? request(SET_OBJECT_STATIC_FIELD, target, name, v[1], v[0], null)
+                        : request(SET_OBJECT_STATIC_PROPERTY, target, name, v[1], v[0], new String[0], new Object[0]);
+            }
+            case "refcall": {
+                Object target = target(w.word());
+                String method = w.upTo('(');
+                Object[][] a = args(w.parenthesized());
+                w.end();
+                return target instanceof Wire.Ref ? request(REF_OUT_VIRTUAL_CALL, ((Wire.Ref) target).id, method, a[0], a[1])
+                        : request(REF_OUT_STATIC_CALL, target, method, a[0], a[1]);
+            }
+            case "value": {
+                Wire.Ref target = handle(w.word());
+                w.end();
+                return request(GET_VALUE, target.id, false);
+            }
+            case "thread": {
+                threadId = threadId(w.word());
+                try {
+                    return execute(w.rest());
+                } finally {
+                    threadId = null;
+                }
+            }
+            case "listen": {
+                String t = w.word();
+                boolean sync = !t.equals("async");
+                Object target = target(sync ? t : w.word());
+                String event = w.word(), delegate = w.word();
+                String rest = w.rest();
+                Object[] answer = rest.isEmpty() ? new Object[] {null, "System.Object"} : literal(rest);
+                Object id = request(OBJECT_STATIC_CALL, "com.renrador.obrabex.DotNetCallbackIDGenerator", "getNewID",
+                        new String[0], new Object[0]);
+                if (!(id instanceof Long)) return id;
+                Listener l = new Listener(currentLabel, target, event, delegate, sync, (Long) id, answer);
+                Object added = l.change(this, ADD_INSTANCE_EVENT, ADD_STATIC_EVENT);
+                if (added instanceof Fault) return added;
+                l.start();
+                listeners.put(currentLabel, l);
+                return l;
+            }
+            case "unlisten": {
+                String label = w.word();
+                w.end();
+                Listener l = listeners.remove(label);
+                if (l == null) throw new IllegalArgumentException("no listener " + label);
+                Object removed = l.change(this, REMOVE_INSTANCE_EVENT, REMOVE_STATIC_EVENT);
+                l.stop();
+                return removed;
+            }
             default:
-                throw new IllegalArgumentException("unknown command '" + verb + "' (new, static, call, field, prop, sfield, release)");
+                throw new IllegalArgumentException("unknown command '" + verb
+                        + "' (new, static, call, field, prop, sfield, setfield, setprop, refcall, value, thread, listen, unlisten, release)");
         }
     }
 
@@ -179,9 +264,13 @@ public final class Client {
 
     /** Sends one request to the .NET dispatcher and reads its reply: a value or a Fault. */
     Object request(int method, Object... args) throws IOException {
-        Wire.Out o = new Wire.Out();
+        Wire.Out o = new Out();
         o.raw(0xFF, 0xFF, 1, method);
         for (Object a : args) o.plain(a);
+        if (threadId != null) {
+            o.raw(0xFF, 0x01);
+            o.write(threadId, 0, threadId.length);
+        }
         o.raw(0x00, 0x00);
         Wire.writeFrame(out, o.toByteArray(), false);
         Wire.Frame f = Wire.readFrame(in);
@@ -221,6 +310,117 @@ public final class Client {
         } catch (Exception e) {
             throw new IOException("unreadable reply: " + e, e);
         }
+    }
+
+    /** Writes what Wire.Out does, and a Java listener as a callback value (BIN_TYPE_JNBDOTNETCALLBACK). */
+    static final class Out extends Wire.Out {
+        @Override public Wire.Out plain(Object v) {
+            if (!(v instanceof Wire.CallbackRef)) return super.plain(v);
+            Wire.CallbackRef cb = (Wire.CallbackRef) v;
+            raw(Wire.DOTNETCALLBACK, cb.sync ? 1 : 0);
+            i64(cb.id);
+            name(cb.interfaces[0]);
+            return name(cb.className);
+        }
+    }
+
+    /** The 16 bytes of the .NET thread id a Java thread name stands for. */
+    static byte[] threadId(String name) {
+        UUID u = UUID.nameUUIDFromBytes(name.getBytes(StandardCharsets.UTF_8));
+        return ByteBuffer.allocate(16).putLong(u.getMostSignificantBits()).putLong(u.getLeastSignificantBits()).array();
+    }
+
+    /**
+     * A Java listener on a .NET event or delegate, as a Java program has one: added with a
+     * callback value, its calls fetched on a connection of its own through a
+     * DotNetCallbackDispatcher (waitForCallback, endCallback, killCallback). It answers every call
+     * with the same value and prints each one as {@code $n <- Method(args)}.
+     */
+    final class Listener implements Runnable {
+        final String label, event, delegate;
+        final Object target;
+        final boolean sync;
+        final long id;
+        final Object[] answer;
+        final Wire.CallbackRef callback;
+        private volatile boolean stopping;
+        private Thread thread;
+        private Socket socket;
+        private Client conn;
+        private Wire.Ref dispatcher;
+
+        Listener(String label, Object target, String event, String delegate, boolean sync, long id, Object[] answer) {
+            this.label = label; this.target = target; this.event = event; this.delegate = delegate;
+            this.sync = sync; this.id = id; this.answer = answer;
+            callback = new Wire.CallbackRef(sync, id, new String[] {delegate}, "JavaListener_" + delegate.replace('.', '_').replace('+', '_'));
+        }
+
+        /** add*Event or remove*Event with this listener's callback value. */
+        Object change(Client c, int instanceMethod, int staticMethod) throws IOException {
+            Object[] val = {callback};
+            return target instanceof Wire.Ref ? c.request(instanceMethod, ((Wire.Ref) target).id, event, delegate, val)
+                    : c.request(staticMethod, target, event, delegate, val);
+        }
+
+        void start() throws IOException {
+            socket = new Socket(InetAddress.getByName("127.0.0.1"), port);
+            socket.setTcpNoDelay(true);
+            conn = new Client(socket.getInputStream(), socket.getOutputStream(), port);
+            Object d = conn.request(CONSTRUCT, "com.renrador.obrabex.DotNetCallbackDispatcher", new String[] {"System.Int64"}, new Object[] {id});
+            if (!(d instanceof Wire.Ref)) {
+                socket.close();
+                throw new IOException("no DotNetCallbackDispatcher for callback " + id + ": " + describe(d));
+            }
+            dispatcher = (Wire.Ref) d;
+            thread = new Thread(this, "listener " + label);
+            thread.start();
+        }
+
+        public void run() {
+            try (Socket s = socket) {
+                while (true) {
+                    Object info = conn.request(OBJECT_VIRTUAL_CALL, dispatcher.id, "waitForCallback", new String[0], new Object[0]);
+                    if (info instanceof Wire.Ref) serve((Wire.Ref) info);
+                    else if (info instanceof Fault) { line(label, describe(info)); break; }
+                    else if (stopping) break;   // nothing came within the dispatcher's second
+                }
+                conn.request(VOID_VIRTUAL_CALL, dispatcher.id, "killCallback", new String[0], new Object[0]);
+                conn.request(RELEASE, dispatcher.id);
+            } catch (IOException e) {
+                line(label, "error " + oneLine(e.toString()));
+            }
+        }
+
+        private void serve(Wire.Ref info) throws IOException {
+            Object method = conn.request(GET_OBJECT_INSTANCE_FIELD, info.id, "methodName", "System.Object");
+            Object args = conn.request(GET_OBJECT_INSTANCE_FIELD, info.id, "arguments", "System.Object");
+            Object context = conn.request(GET_LONG_INSTANCE_FIELD, info.id, "resultContext");
+            StringBuilder call = new StringBuilder().append(method).append('(');
+            List<Object> a = args == null ? new ArrayList<>() : elements(args);
+            for (int i = 0; i < a.size(); i++) call.append(i > 0 ? ", " : "").append(describe(a.get(i)));
+            OUT.println(label + " <- " + call.append(')'));
+            // an asynchronous call has no result slot on the .NET side
+            if (sync) conn.request(VOID_VIRTUAL_CALL, dispatcher.id, "endCallback",
+                    new String[] {"System.Int64", (String) answer[1]}, new Object[] {context, answer[0]});
+            conn.request(RELEASE, info.id);
+        }
+
+        /** Serves what is still queued, then kills the dispatcher. */
+        void stop() {
+            stopping = true;
+            try {
+                thread.join();
+            } catch (InterruptedException e) {
+                Thread.currentThread().interrupt();
+            }
+        }
+
+        public String toString() { return "listener " + id; }
+    }
+
+    /** $n or @id: a handle (instance members); anything else: a class name (static members). */
+    Object target(String word) {
+        return word.startsWith("$") || word.startsWith("@") ? handle(word) : word;
     }
 
     // ---------------------------------------------------------------- arguments and handles
@@ -474,6 +674,13 @@ public final class Client {
                 }
             }
             throw new IllegalArgumentException("')' missing: " + s);
+        }
+        /** The rest of the command, trimmed. */
+        String rest() {
+            skip();
+            String r = s.substring(pos).trim();
+            pos = s.length();
+            return r;
         }
         void end() {
             skip();

@@ -13,7 +13,6 @@ import java.lang.reflect.Field;
 import java.lang.reflect.InvocationTargetException;
 import java.lang.reflect.Method;
 import java.lang.reflect.Modifier;
-import java.lang.reflect.Proxy;
 import java.math.BigDecimal;
 import java.util.ArrayDeque;
 import java.util.ArrayList;
@@ -321,6 +320,8 @@ public final class Dispatcher {
 
     /** Loads a class by its Java name; a nested class may also be named with '.' for '$'. */
     public static Class<?> loadClass(String name) throws ClassNotFoundException {
+        Class<?> overrides = com.renrador.obrabex.OverridesInternalClass.built(name);   // a .NET subclass's Java class
+        if (overrides != null) return overrides;
         try {
             return Class.forName(name, true, loader());
         } catch (ClassNotFoundException e) {
@@ -540,7 +541,7 @@ public final class Dispatcher {
             return value;
         }
 
-        /** A .NET listener passed to Java: an object of its interfaces; calling back to .NET is not done by this stand-in. */
+        /** A .NET listener passed to Java: an object of its interfaces whose calls go to the .NET listener thread. */
         @Override protected Object callback(Wire.CallbackRef cb) {
             List<Class<?>> ifaces = new ArrayList<>();
             for (String n : cb.interfaces) {
@@ -550,17 +551,7 @@ public final class Dispatcher {
                 } catch (ClassNotFoundException e) { /* not on this JVM */ }
             }
             if (ifaces.isEmpty()) return cb;
-            return Proxy.newProxyInstance(loader(), ifaces.toArray(new Class<?>[0]), (p, mt, args) -> {
-                if (mt.getDeclaringClass() == Object.class) {
-                    switch (mt.getName()) {
-                        case "hashCode": return System.identityHashCode(p);
-                        case "equals": return p == args[0];
-                        default: return ".NET callback " + cb.id + " (" + cb.className + ")";
-                    }
-                }
-                throw new UnsupportedOperationException("the Java side stand-in does not call .NET callbacks ("
-                        + cb.className + "." + mt.getName() + ", callback " + cb.id + ")");
-            });
+            return com.renrador.obrabex.CallbackChannel.listener(cb.id, cb.sync, ifaces.toArray(new Class<?>[0]), cb.className, loader());
         }
     }
 }
