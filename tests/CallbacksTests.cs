@@ -35,8 +35,12 @@ namespace Tests
                 server.Kill();
                 throw new InvalidOperationException("the Java side stand-in did not start: " + line);
             }
+            // What the stand-in prints goes on being read, so that tests can look at it.
+            new Thread(() => { string l; while ((l = server.StandardOutput.ReadLine()) != null) Output.Enqueue(l); }) { IsBackground = true }.Start();
             DotNetSide.startDotNetSide();
         }
+
+        public readonly System.Collections.Concurrent.ConcurrentQueue<string> Output = new System.Collections.Concurrent.ConcurrentQueue<string>();
 
         public void Dispose()
         {
