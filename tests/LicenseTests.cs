@@ -14,6 +14,7 @@ namespace Tests
     /// <summary>
     /// The licence library's stand-in refuses every checkout; the gated features refuse with it.
     /// </summary>
+    [Collection("CalroRio")]
     public class LicenseTests
     {
         [Fact]

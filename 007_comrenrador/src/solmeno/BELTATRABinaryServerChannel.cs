@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.Linq;
+using System.Net.NetworkInformation;
 using System.Runtime.Remoting.Channels;
 using System.Threading;
 
@@ -89,7 +91,8 @@ namespace com.renrador.solmeno
         }
 
         /// <summary>
-        /// The accept loop runs on a background thread, so the caller returns at once.
+        /// The accept loop runs on a background thread; the caller returns once the port listens
+        /// (or the loop has ended, when the port can't be had).
         /// </summary>
         public void StartListening(object data)
         {
@@ -99,6 +102,9 @@ namespace com.renrador.solmeno
             m_ListenerThread = new Thread(new ThreadStart(m_TransportSink.ListenAndProcessMessage));
             m_ListenerThread.IsBackground = true;
             m_ListenerThread.Start();
+            while (m_ListenerThread.IsAlive && !IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpListeners().Any(e => e.Port == m_Port)) {
+                Thread.Sleep(10);
+            }
         }
 
         /// <summary>
