@@ -14,8 +14,9 @@ namespace Tests
 {
     /// <summary>
     /// The Java side stand-in's server on 8089 (App.config's dotNetToJavaConfig) and, in this
-    /// process, the .NET side on 8088 (javaToDotNetConfig): remoting is configured once per
-    /// process, so every test that needs either shares this one fixture.
+    /// process, the .NET side on 8088 (javaToDotNetConfig), which the server is told so that it
+    /// can call overriding methods: remoting is configured once per process, so every test that
+    /// needs either shares this one fixture.
     /// </summary>
     public sealed class BridgeFixture : IDisposable
     {
@@ -25,7 +26,7 @@ namespace Tests
         public BridgeFixture()
         {
             ProcessStartInfo info = new ProcessStartInfo("java", "-Djava.awt.headless=true -cp " + JavaSide.ClassPath
-                + " com.renrador.javaside.Server 8089");
+                + " com.renrador.javaside.Server 8089 " + DotNetPort);
             info.UseShellExecute = false;
             info.RedirectStandardOutput = true;
             server = Process.Start(info);

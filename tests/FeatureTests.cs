@@ -131,6 +131,10 @@ namespace Tests
             java.lang.Class made = greeting.getClass();
             Assert.Equal("Tests.Greeting__dotNetOverrides", made.getName());
             Assert.Equal("java.lang.Object", made.getSuperclass().getName());
+            // Java's Objects.toString calls toString on the Java object, whose class sends the
+            // call on to the .NET override.
+            Assert.Equal("hello from .NET", java.util.Objects.toString(greeting));
+            GC.KeepAlive(greeting);
         }
     }
 }

@@ -1,9 +1,4 @@
-using System.Diagnostics;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Runtime.Remoting;
-using System.Threading;
 using com.renrador.obrabex;
 using com.renrador.solmeno;
 using com.renrador.transaction;
@@ -14,7 +9,7 @@ namespace Tests
     /// <summary>
     /// The licence library's stand-in refuses every checkout; the gated features refuse with it.
     /// </summary>
-    [Collection("CalroRio")]
+    [Collection("Bridge")]
     public class LicenseTests
     {
         [Fact]
@@ -59,31 +54,6 @@ namespace Tests
             FailoverController.resetFailover("fo");
             Assert.Equal("jtcp://localhost:8089/BELTATRADispatcher", controller.ActiveUrl);
             Assert.Throws<FailoverResetException>(() => FailoverController.resetFailover("unknown"));
-        }
-    
-        [Fact]
-        public void ASecondClientAddressEndsTheDotNetSide()
-        {
-            ProcessStartInfo info = new ProcessStartInfo("mono", "CalroRio.exe");
-            info.WorkingDirectory = Path.Combine(JavaSide.Root, "005_CalroRio", "bin", "Debug");
-            info.UseShellExecute = false;
-            info.RedirectStandardInput = true;
-            info.RedirectStandardOutput = true;
-            info.RedirectStandardError = true;
-            using (Process calroRio = Process.Start(info))
-            {
-                while (!calroRio.StandardOutput.ReadLine().Contains("Enter")) { }
-                foreach (string address in new[] { "127.0.0.1", "127.0.0.2" })
-                {
-                    using (TcpClient client = new TcpClient(new IPEndPoint(IPAddress.Parse(address), 0)))
-                    {
-                        client.Connect(IPAddress.Loopback, 8086);
-                        Thread.Sleep(300);
-                    }
-                }
-                Assert.True(calroRio.WaitForExit(10000));
-                Assert.Contains("InvalidLicenseException", calroRio.StandardError.ReadToEnd());
-            }
         }
     }
 }

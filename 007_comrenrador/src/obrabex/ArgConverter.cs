@@ -180,6 +180,13 @@ namespace com.renrador.obrabex
 				object arrayResult = convertArray(arg, signature);
 				return arrayResult; 
 			}
+			else if (argType == typeof(BELTATRAObjID))
+			{
+				// A Java object the Java side sends by its id (an argument of an overriding
+				// method, in a DotNetOverrideCallInfo) stays an id: DotNetOverrideManager makes the
+				// proxy once it knows the parameter type.
+				return arg;
+			}
 			else 
 			{
 				// Any other argument must be a BELTATRADotNetObjID; otherwise the cast throws

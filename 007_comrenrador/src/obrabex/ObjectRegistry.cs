@@ -211,6 +211,11 @@ namespace com.renrador.obrabex
 				return theObject;
 			}
 
+			// A Java object's id (DotNetOverrideManager's result for a Java proxy) goes back to
+			// Java as that object, not as a .NET object.
+			if (theObject is BELTATRAObjID)
+				return theObject;
+
 			if (theObject.GetType().IsArray)
 				return registerArray(theObject);                        // array
 

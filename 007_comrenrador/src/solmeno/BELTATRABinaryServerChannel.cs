@@ -1,7 +1,5 @@
 using System;
 using System.Collections;
-using System.Linq;
-using System.Net.NetworkInformation;
 using System.Runtime.Remoting.Channels;
 using System.Threading;
 
@@ -102,8 +100,7 @@ namespace com.renrador.solmeno
             m_ListenerThread = new Thread(new ThreadStart(m_TransportSink.ListenAndProcessMessage));
             m_ListenerThread.IsBackground = true;
             m_ListenerThread.Start();
-            while (m_ListenerThread.IsAlive && !IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpListeners().Any(e => e.Port == m_Port)) {
-                Thread.Sleep(10);
+            while (m_ListenerThread.IsAlive && !m_TransportSink.listening.WaitOne(10)) {
             }
         }
 

@@ -103,6 +103,11 @@ namespace com.renrador.solmeno
 
         private static BELTATRATcpServerTransportSink instance;
 
+        /// <summary>
+        /// Set once the listener has started, so a caller can wait until the port listens.
+        /// </summary>
+        internal readonly ManualResetEvent listening = new ManualResetEvent(false);
+
         public static BELTATRATcpServerTransportSink Instance
         {
             get { return instance; }
@@ -191,6 +196,7 @@ namespace com.renrador.solmeno
                     }
 
                     theListener.Start();
+                    listening.Set();
 
                     while (true)
                     {

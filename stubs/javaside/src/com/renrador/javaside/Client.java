@@ -12,6 +12,7 @@ import java.io.InputStream;
 import java.io.InputStreamReader;
 import java.io.OutputStream;
 import java.io.PrintStream;
+import java.io.UncheckedIOException;
 import java.lang.reflect.Array;
 import java.math.BigDecimal;
 import java.net.InetAddress;
@@ -25,6 +26,7 @@ import java.util.LinkedHashMap;
 import java.util.List;
 import java.util.Map;
 import java.util.UUID;
+import java.util.concurrent.ConcurrentLinkedQueue;
 
 /**
  * {@code java -cp <classes> com.renrador.javaside.Client <port> [command ...]}
@@ -312,9 +314,21 @@ public final class Client {
         }
     }
 
-    /** Writes what Wire.Out does, and a Java listener as a callback value (BIN_TYPE_JNBDOTNETCALLBACK). */
+    /**
+     * Writes what Wire.Out does, a Java listener as a callback value (BIN_TYPE_JNBDOTNETCALLBACK),
+     * and the arguments of an overriding method's call.
+     */
     static final class Out extends Wire.Out {
         @Override public Wire.Out plain(Object v) {
+            if (v instanceof JavaArgs) {
+                JavaArgs a = (JavaArgs) v;
+                // named as the .NET array it becomes: with the Java name, the .NET side would make an
+                // array of java.lang.Object proxies, which holds no strings or numbers
+                arrayHead(1, a.values.length, Wire.OBJECT, "[LSystem.Object;");
+                // as the server writes Java values: primitives by the parameter's type, other objects by id
+                for (int i = 0; i < a.values.length; i++) Dispatcher.toWire(this, a.values[i], a.types[i], false);
+                return this;
+            }
             if (!(v instanceof Wire.CallbackRef)) return super.plain(v);
             Wire.CallbackRef cb = (Wire.CallbackRef) v;
             raw(Wire.DOTNETCALLBACK, cb.sync ? 1 : 0);
@@ -322,6 +336,121 @@ public final class Client {
             name(cb.interfaces[0]);
             return name(cb.className);
         }
+    }
+
+    // ---------------------------------------------------------------- overriding methods
+
+    /** The .NET side's port (the Server's second argument), where calls of overriding methods go; 0 when not given. */
+    public static volatile int dotNetPort;
+    /** Connections to the .NET side for those calls that are not in use. */
+    private static final ConcurrentLinkedQueue<Client> IDLE = new ConcurrentLinkedQueue<>();
+
+    /** The arguments of an overriding method's call, with the method's parameter types. */
+    static final class JavaArgs {
+        final Object[] values;
+        final Class<?>[] types;
+        JavaArgs(Object[] values, Class<?>[] types) { this.values = values; this.types = types; }
+    }
+
+    /**
+     * A Java call of a method that a .NET subclass of a proxy overrides (the classes
+     * OverridesInternal builds make it): runs DotNetOverrideManager.invokeOverride on the .NET
+     * side with a DotNetOverrideCallInfo and returns the result as returnType, or throws what the
+     * .NET method threw (a Java exception as itself, a .NET one as a RuntimeException).
+     */
+    public static Object callOverride(Object self, String methodName, Class<?> returnType, Class<?>[] types, Object[] args) {
+        if (dotNetPort <= 0)
+            throw new UnsupportedOperationException(self.getClass().getName() + "." + methodName
+                    + " is overridden on the .NET side, and this Java side was started without the .NET side's port");
+        boolean[] isNew = new boolean[1];
+        long id = Dispatcher.TABLE.register(self, isNew);
+        if (isNew[0]) {
+            Dispatcher.TABLE.release(id);
+            throw new IllegalStateException("no .NET object stands for this " + self.getClass().getName());
+        }
+        Client c = IDLE.poll();
+        boolean reusable = false;
+        Object[] outcome;
+        try {
+            if (c == null) {
+                Socket s = new Socket(InetAddress.getByName("127.0.0.1"), dotNetPort);
+                s.setTcpNoDelay(true);
+                c = new Client(s.getInputStream(), s.getOutputStream(), dotNetPort);
+            }
+            outcome = c.override(id, methodName, types, args);
+            reusable = true;
+        } catch (IOException e) {
+            throw new UncheckedIOException("the call of " + methodName + " did not reach the .NET side", e);
+        } finally {
+            if (reusable) IDLE.add(c);
+            else if (c != null) try { c.in.close(); } catch (IOException e) { /* closed already */ }
+        }
+        if (outcome.length > 1) throw Client.<RuntimeException>sneaky((Throwable) outcome[1]);
+        if (returnType == void.class) return null;
+        try {
+            return Dispatcher.coerce(outcome[0], returnType);
+        } catch (Exception e) {
+            throw new IllegalStateException("the .NET result of " + methodName + " is no " + returnType.getName(), e);
+        }
+    }
+
+    /** One call of an overriding method over this connection: {result}, or {null, what to throw}. */
+    private Object[] override(long id, String methodName, Class<?>[] types, Object[] args) throws IOException {
+        Object info = request(CONSTRUCT, "com.renrador.obrabex.DotNetOverrideCallInfo",
+                new String[] {"System.Int64", "System.String", "System.String[]", "System.Object[]"},
+                new Object[] {id, methodName, com.renrador.obrabex.CallbackChannel.signature(types), new JavaArgs(args, types)});
+        if (!(info instanceof Wire.Ref)) return failed(info);
+        try {
+            Object result = request(OBJECT_STATIC_CALL, "com.renrador.obrabex.DotNetOverrideManager", "invokeOverride",
+                    new String[] {"com.renrador.obrabex.DotNetOverrideCallInfo"}, new Object[] {info});
+            if (!(result instanceof Wire.Ref)) return failed(result);
+            long r = ((Wire.Ref) result).id;
+            try {
+                Object thrown = request(GET_OBJECT_INSTANCE_FIELD, r, "exception", "System.Object");
+                if (thrown instanceof Fault) return failed(thrown);
+                if (thrown != null) return new Object[] {null, thrown(thrown)};
+                Object value = request(GET_OBJECT_INSTANCE_FIELD, r, "result", "System.Object");
+                return value instanceof Fault ? failed(value) : new Object[] {fromDotNet(value)};
+            } finally {
+                request(RELEASE, r);
+            }
+        } finally {
+            request(RELEASE, ((Wire.Ref) info).id);
+        }
+    }
+
+    /** What the .NET method threw, as its Java caller gets it. */
+    private Throwable thrown(Object thrown) throws IOException {
+        if (!(thrown instanceof Wire.Ref)) return new IllegalStateException("the .NET method threw " + describe(thrown));
+        Wire.Ref t = (Wire.Ref) thrown;
+        if (!t.dotNet) {
+            Object e = Dispatcher.TABLE.get(t.id);   // a Java exception
+            return e instanceof Throwable ? (Throwable) e : new IllegalStateException("the .NET method threw " + e);
+        }
+        Object message = request(GET_OBJECT_INSTANCE_PROPERTY, t.id, "Message", "System.Object", new String[0], new Object[0]);
+        request(RELEASE, t.id);
+        return new RuntimeException(t.className + ": " + (message instanceof String ? message : describe(message)));
+    }
+
+    private static Object[] failed(Object fault) {
+        return new Object[] {null, new IllegalStateException("the .NET side failed: " + describe(fault))};
+    }
+
+    /** A value from the .NET side as Java code takes it: Java objects from the table, arrays as arrays. */
+    private static Object fromDotNet(Object v) {
+        if (v instanceof Wire.Ref && !((Wire.Ref) v).dotNet) return Dispatcher.TABLE.get(((Wire.Ref) v).id);
+        if (v instanceof Wire.Arr) v = ((Wire.Arr) v).array;
+        if (v instanceof Object[]) {
+            Object[] a = (Object[]) v;
+            for (int i = 0; i < a.length; i++) a[i] = fromDotNet(a[i]);
+        }
+        return v;
+    }
+
+    /** Throws t, checked or not, without declaring it. */
+    @SuppressWarnings("unchecked")
+    private static <T extends Throwable> RuntimeException sneaky(Throwable t) throws T {
+        throw (T) t;
     }
 
     /** The 16 bytes of the .NET thread id a Java thread name stands for. */

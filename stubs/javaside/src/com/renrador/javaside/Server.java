@@ -11,19 +11,21 @@ import java.net.ServerSocket;
 import java.net.Socket;
 
 /**
- * {@code java -cp <classes>:<jars> com.renrador.javaside.Server <port>}: listens on localhost
- * (127.0.0.1, and ::1 where there is one) and serves each connection on its own thread, one
- * request at a time, until the peer closes it. Port 0 picks a free port; the line printed at start
- * names the port.
+ * {@code java -cp <classes>:<jars> com.renrador.javaside.Server <port> [<.NET side port>]}: listens
+ * on localhost (127.0.0.1, and ::1 where there is one) and serves each connection on its own
+ * thread, one request at a time, until the peer closes it. Port 0 picks a free port; the line
+ * printed at start names the port. The .NET side's port is where the calls of methods that .NET
+ * subclasses of proxies override go (Client.callOverride).
  */
 public final class Server {
     private Server() {}
 
     public static void main(String[] args) throws IOException {
-        if (args.length != 1) {
-            System.err.println("usage: java com.renrador.javaside.Server <port>");
+        if (args.length < 1 || args.length > 2) {
+            System.err.println("usage: java com.renrador.javaside.Server <port> [<.NET side port>]");
             System.exit(2);
         }
+        if (args.length == 2) Client.dotNetPort = Integer.parseInt(args[1]);
         ServerSocket v4 = new ServerSocket(Integer.parseInt(args[0]), 50, InetAddress.getByName("127.0.0.1"));
         int port = v4.getLocalPort();
         try {

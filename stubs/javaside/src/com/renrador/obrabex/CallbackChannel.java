@@ -109,7 +109,7 @@ public final class CallbackChannel {
     }
 
     /** Parameter types as the .NET listener reads them: "I", "J", "Ljava.lang.String;", "[I", "[Ljava.lang.Object;". */
-    static String[] signature(Class<?>[] types) {
+    public static String[] signature(Class<?>[] types) {
         String[] s = new String[types.length];
         for (int i = 0; i < types.length; i++) s[i] = descriptor(types[i]);
         return s;

@@ -93,11 +93,15 @@ public final class OverridesInternalClass {
             src.append("  public ").append(simple).append(parameters(k)).append(" {\n    super(").append(arguments(k)).append(");\n  }\n");
         }
         for (Method m : methods) {
+            // each call goes to the .NET object that stands for this one (Client.callOverride)
+            String ret = m.getReturnType().getCanonicalName();
+            StringBuilder types = new StringBuilder();
+            for (Class<?> p : m.getParameterTypes()) types.append(types.length() > 0 ? ", " : "").append(p.getCanonicalName()).append(".class");
             src.append("  @Override ").append(Modifier.isPublic(m.getModifiers()) ? "public " : "protected ")
-                    .append(m.getReturnType().getCanonicalName()).append(' ').append(m.getName()).append(parameters(m)).append(" {\n")
-                    // the .NET runtime has nothing that takes a Java call of an overriding method
-                    .append("    throw new UnsupportedOperationException(\"").append(dotNetName).append('.').append(m.getName())
-                    .append(" overrides this method on the .NET side, which takes no calls of overriding methods from Java\");\n  }\n");
+                    .append(ret).append(' ').append(m.getName()).append(parameters(m)).append(" {\n    ")
+                    .append(m.getReturnType() == void.class ? "" : "return (" + ret + ") ")
+                    .append("com.renrador.javaside.Client.callOverride(this, \"").append(m.getName()).append("\", ").append(ret)
+                    .append(".class, new Class<?>[] {").append(types).append("}, new Object[] {").append(arguments(m)).append("});\n  }\n");
         }
         src.append("}\n");
         BUILT.put(dotNetName + SUFFIX, compile(binary, src.toString()));
