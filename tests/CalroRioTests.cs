@@ -7,17 +7,26 @@ using Xunit;
 
 namespace Tests
 {
-        public class CalroRioTests
+    /// <summary>
+    /// CalroRio run as its users run it, serving Java on port 8086 until Enter.
+    /// </summary>
+    public class CalroRioTests
     {
-        [Fact]
-        public void PrintsItsMessagesServesJavaAndStopsOnEnter()
+        private static Process StartCalroRio()
         {
             ProcessStartInfo info = new ProcessStartInfo("mono", "CalroRio.exe");
             info.WorkingDirectory = Path.Combine(JavaSide.Root, "005_CalroRio", "bin", "Debug");
             info.UseShellExecute = false;
             info.RedirectStandardInput = true;
             info.RedirectStandardOutput = true;
-            using (Process calroRio = Process.Start(info))
+            info.RedirectStandardError = true;
+            return Process.Start(info);
+        }
+
+        [Fact]
+        public void PrintsItsMessagesServesJavaAndStopsOnEnter()
+        {
+            using (Process calroRio = StartCalroRio())
             {
                 string[] started = { calroRio.StandardOutput.ReadLine(), calroRio.StandardOutput.ReadLine(), calroRio.StandardOutput.ReadLine() };
                 Assert.Equal("Starting the .NET side...", started[1]);
@@ -30,16 +39,13 @@ namespace Tests
             }
         }
 
+        /// <summary>
+        /// Under the refusing licence, a client from a second address ends the .NET side.
+        /// </summary>
         [Fact]
         public void ASecondClientAddressEndsTheDotNetSide()
         {
-            ProcessStartInfo info = new ProcessStartInfo("mono", "CalroRio.exe");
-            info.WorkingDirectory = Path.Combine(JavaSide.Root, "005_CalroRio", "bin", "Debug");
-            info.UseShellExecute = false;
-            info.RedirectStandardInput = true;
-            info.RedirectStandardOutput = true;
-            info.RedirectStandardError = true;
-            using (Process calroRio = Process.Start(info))
+            using (Process calroRio = StartCalroRio())
             {
                 while (!calroRio.StandardOutput.ReadLine().Contains("Enter")) { }
                 foreach (string address in new[] { "127.0.0.1", "127.0.0.2" })
