@@ -105,11 +105,6 @@ namespace com.renrador.solmeno
 			StandardIO.Out.WriteLine("\t\tmodifiers: " + String.Join(" ", modifiers));
 		}
 
-		public bool refersToExistingClasses(Hashtable proxyClasses)
-		{
-			return BELTATRAMemberHelper.refersToExistingClasses(proxyClasses, paramClasses);
-		}
-
 		public string declaringClassName;
 		public String[] modifiers, paramClasses, paramNames;
 		public String[][] paramModifiers;
