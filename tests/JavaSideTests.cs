@@ -26,8 +26,8 @@ namespace Tests
         [Fact]
         public void AJavaExceptionReachesDotNetAsItsProxy()
         {
-            ObjectExceptionWrapper e = Assert.ThrowsAny<ObjectExceptionWrapper>(() => java.lang.Class.forName("no.such.Klass"));
-            Assert.Equal("java.lang.ClassNotFoundException", e.GetType().FullName);
+            ClassNotFoundException e = Assert.Throws<ClassNotFoundException>(() => java.lang.Class.forName("no.such.Klass"));
+            Assert.Equal("java.lang.ClassNotFoundException", e.JavaExceptionClass);
             Assert.Contains("no.such.Klass", e.Message);
         }
 

@@ -52,31 +52,65 @@ namespace Tests
         /// </summary>
         public class ProxyUser : MarshalByRefObject
         {
-            public string NameOfCategory(string proxies, string name)
+            /// <summary>
+            /// The names of the proxy types that don't load.
+            /// </summary>
+            public string[] TypesThatFail(string proxies)
             {
-                Type category = Assembly.LoadFrom(proxies).GetType("org.apache.log4j.Category");
-                object instance = category.GetMethod("getInstance", new[] { typeof(string) }).Invoke(null, new object[] { name });
-                return (string)category.GetMethod("getName").Invoke(instance, null);
+                Type[] types;
+                try
+                {
+                    types = Assembly.LoadFrom(proxies).GetTypes();
+                }
+                catch (ReflectionTypeLoadException e)
+                {
+                    return e.LoaderExceptions.Select(x => x.Message).ToArray();
+                }
+                return types.Where(t => Record.Exception(() => t.GetMembers()) != null).Select(t => t.FullName).ToArray();
+            }
+
+            /// <summary>
+            /// Adds two strings to a new java.util.ArrayList: its size, the second one read back and
+            /// the first one from its iterator.
+            /// </summary>
+            public string[] UseArrayList(string proxies)
+            {
+                Assembly assembly = Assembly.LoadFrom(proxies);
+                Type javaObject = assembly.GetType("java.lang.Object");
+                Type javaString = assembly.GetType("java.lang.String");
+                object list = Activator.CreateInstance(assembly.GetType("java.util.ArrayList"));
+                MethodInfo add = list.GetType().GetMethod("add", new[] { javaObject });
+                add.Invoke(list, new[] { Activator.CreateInstance(javaString, "first") });
+                add.Invoke(list, new[] { Activator.CreateInstance(javaString, "second") });
+                object second = list.GetType().GetMethod("get", new[] { typeof(int) }).Invoke(list, new object[] { 1 });
+                // The iterator's class, private and nested in ArrayList, comes back as a substitute proxy.
+                object iterator = list.GetType().GetMethod("iterator").Invoke(list, null);
+                object first = iterator.GetType().GetMethod("next").Invoke(iterator, null);
+                return new[] { list.GetType().GetMethod("size").Invoke(list, null).ToString(), second.ToString(), first.ToString() };
             }
         }
 
         [Fact]
-        public void GeneratedProxiesOfLog4jAreCalled()
+        public void GeneratedProxiesLoadAndAreCalled()
         {
-            RunTool("/pro b /host localhost /port " + Port + " /d " + output + " /n log4jproxies org.apache.log4j.Category");
-            string proxies = Path.Combine(output, "log4jproxies.dll");
+            RunTool("/pro b /host localhost /port " + Port + " /d " + output + " /n utilproxies java.util.ArrayList");
+            string proxies = Path.Combine(output, "utilproxies.dll");
             Assert.True(File.Exists(proxies));
 
             string config = Path.Combine(output, "proxies.config");
             File.WriteAllText(config, File.ReadAllText(Path.Combine(JavaSide.Root, "tests", "App.config")).Replace("8089", Port.ToString()));
+            // Away from the test's own proxies (Tests.dll and logging.dll also hold java.lang.Object).
+            foreach (string file in new[] { "Tests.dll", "sellebex.dll", "xunit.assert.dll", "xunit.core.dll" })
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), Path.Combine(output, file), true);
             AppDomainSetup setup = new AppDomainSetup();
-            setup.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory;
+            setup.ApplicationBase = output;
             setup.ConfigurationFile = config;
             AppDomain domain = AppDomain.CreateDomain("proxies", null, setup);
             try
             {
                 ProxyUser user = (ProxyUser)domain.CreateInstanceAndUnwrap(typeof(ProxyUser).Assembly.FullName, typeof(ProxyUser).FullName);
-                Assert.Equal("some.logger", user.NameOfCategory(proxies, "some.logger"));
+                Assert.Empty(user.TypesThatFail(proxies));
+                Assert.Equal(new[] { "2", "second", "first" }, user.UseArrayList(proxies));
             }
             finally
             {
@@ -112,6 +146,12 @@ namespace Tests
         {
             Assert.StartsWith("Usage: ixvevio", RunTool("")[0]);
             Assert.Equal(new[] { "5q is not a valid Java memory allocation size value" }, RunTool("/javamem 5q"));
+
+            string log = Path.Combine(Tool, "error.log");
+            File.Delete(log);
+            RunTool("/pro b /host localhost /port " + Port + " /ls no.such.Klass");
+            Assert.Contains("Java-side exception: java.lang.ClassNotFoundException", File.ReadAllText(log));
+            Assert.Contains("no.such.Klass", File.ReadAllText(log));
         }
     }
 }

@@ -15,6 +15,19 @@ namespace com.renrador.obrabex
 		internal static Hashtable substituteProxyTable = Hashtable.Synchronized(new Hashtable());
 		internal static ArrayList assemblyList = ArrayList.Synchronized(new ArrayList());
 		internal static Hashtable typeLookupTable = Hashtable.Synchronized(new Hashtable());
+
+		/// <summary>
+		/// The runtime's own wrappers of the Java errors it catches stand in for those classes
+		/// where no proxy assembly holds them.
+		/// </summary>
+		static ObjWrapperInfo()
+		{
+			substituteProxyTable["java.lang.ClassNotFoundException"] = typeof(ClassNotFoundException);
+			substituteProxyTable["java.lang.NoClassDefFoundError"] = typeof(NoClassDefFoundError);
+			substituteProxyTable["java.lang.UnsupportedClassVersionError"] = typeof(UnsupportedClassVersionError);
+			substituteProxyTable["java.lang.VerifyError"] = typeof(VerifyError);
+			substituteProxyTable["java.lang.IncompatibleClassChangeError"] = typeof(IncompatibleClassChangeError);
+		}
 		/// <summary>
 		/// Resolves a type name and memoizes both hits and misses, so every later lookup of the
 		/// same name is a single table read.

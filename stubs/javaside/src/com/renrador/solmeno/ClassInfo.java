@@ -11,6 +11,7 @@ import java.lang.reflect.Method;
 import java.lang.reflect.Modifier;
 import java.lang.reflect.Parameter;
 import java.util.ArrayList;
+import java.util.Arrays;
 import java.util.List;
 
 /**
@@ -25,12 +26,18 @@ public class ClassInfo {
         c = Dispatcher.loadClass(className.replace('+', '$'));
     }
 
-    /** The class's own public and protected fields, methods and constructors (not synthetic). */
+    /**
+     * The class's own public and protected fields, methods and constructors (not synthetic), and
+     * the methods it has through Java's rules: its bridge methods (but a covariant one that the
+     * superclass has already) and the methods of its interfaces that no class of its chain
+     * declares (but those a public superclass has already).
+     */
     static boolean shown(int mods) { return (mods & (Modifier.PUBLIC | Modifier.PROTECTED)) != 0; }
 
     /**
      * Row 0: name, superclass (null for interfaces and java.lang.Object), the field, method and
-     * constructor counts, throwable, nested, enclosing class, enum, has nested enums. Rows 1-3:
+     * constructor counts, throwable, nested (one of the enclosing class's row 3; a private or
+     * package member class stands alone), enclosing class, enum, has nested enums. Rows 1-3:
      * interfaces, modifiers, public and protected member classes. Then 2 rows per field ({declaring class,
      * name, type, null}, modifiers), 4 per method ({declaring class, name, return type, varargs},
      * parameter types, modifiers, parameter names), 4 per constructor ({"constructor", declaring
@@ -47,7 +54,11 @@ public class ClassInfo {
             if (shown(f.getModifiers()) && !f.isSynthetic()) fields.add(f);
         }
         for (Method m : c.getDeclaredMethods())
-            if (shown(m.getModifiers()) && !m.isSynthetic() && !m.isBridge()) methods.add(m);
+            if (shown(m.getModifiers()) && (!m.isSynthetic() || m.isBridge() && !(covariant(m) && implemented(m)))) methods.add(m);
+        if (!c.isInterface())   // what the class has only through its interfaces: default and abstract methods
+            for (Method m : c.getMethods())
+                if (m.getDeclaringClass().isInterface() && !(implemented(m) && Modifier.isPublic(c.getSuperclass().getModifiers())))
+                    methods.add(m);
         if (!c.isInterface())
             for (Constructor<?> k : c.getDeclaredConstructors())
                 if (shown(k.getModifiers()) && !k.isSynthetic()) ctors.add(k);
@@ -61,7 +72,7 @@ public class ClassInfo {
         Class<?> sup = c.getSuperclass();
         Class<?> encl = c.getDeclaringClass();
         rows.add(new String[] {c.getName(), sup == null ? null : sup.getName(), "" + fields.size(), "" + methods.size(),
-                "" + ctors.size(), "" + Throwable.class.isAssignableFrom(c), "" + c.isMemberClass(),
+                "" + ctors.size(), "" + Throwable.class.isAssignableFrom(c), "" + (c.isMemberClass() && shown(c.getModifiers())),
                 encl == null ? null : encl.getName(), "" + c.isEnum(), "" + nestedEnums});
         rows.add(names(c.getInterfaces()));
         rows.add(words(c.getModifiers() & (Modifier.classModifiers() | Modifier.INTERFACE)));
@@ -80,6 +91,22 @@ public class ClassInfo {
         }
         rows.add(enumNames.toArray(new String[0]));
         return rows.toArray(new String[0][]);
+    }
+
+    /** Whether the superclass implements this method already (same name, parameter and return types). */
+    private boolean implemented(Method m) {
+        if (c.getSuperclass() != null)
+            for (Method s : c.getSuperclass().getMethods())
+                if (!Modifier.isAbstract(s.getModifiers()) && s.getName().equals(m.getName()) && s.getReturnType() == m.getReturnType()
+                        && Arrays.equals(s.getParameterTypes(), m.getParameterTypes())) return true;
+        return false;
+    }
+
+    /** Whether this bridge differs only in its return type from a method that the class declares. */
+    private boolean covariant(Method m) {
+        for (Method d : c.getDeclaredMethods())
+            if (!d.isBridge() && d.getName().equals(m.getName()) && Arrays.equals(d.getParameterTypes(), m.getParameterTypes())) return true;
+        return false;
     }
 
     private static void addParams(List<String[]> rows, Executable e, int mods) {
