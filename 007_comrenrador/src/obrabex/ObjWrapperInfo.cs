@@ -28,6 +28,7 @@ namespace com.renrador.obrabex
 			substituteProxyTable["java.lang.VerifyError"] = typeof(VerifyError);
 			substituteProxyTable["java.lang.IncompatibleClassChangeError"] = typeof(IncompatibleClassChangeError);
 		}
+
 		/// <summary>
 		/// Resolves a type name and memoizes both hits and misses, so every later lookup of the
 		/// same name is a single table read.

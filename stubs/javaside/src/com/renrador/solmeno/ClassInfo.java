@@ -26,12 +26,7 @@ public class ClassInfo {
         c = Dispatcher.loadClass(className.replace('+', '$'));
     }
 
-    /**
-     * The class's own public and protected fields, methods and constructors (not synthetic), and
-     * the methods it has through Java's rules: its bridge methods (but a covariant one that the
-     * superclass has already) and the methods of its interfaces that no class of its chain
-     * declares (but those a public superclass has already).
-     */
+    /** The class's own public and protected fields, methods and constructors (not synthetic). */
     static boolean shown(int mods) { return (mods & (Modifier.PUBLIC | Modifier.PROTECTED)) != 0; }
 
     /**
@@ -53,9 +48,12 @@ public class ClassInfo {
             if (f.isEnumConstant()) enumNames.add(f.getName());
             if (shown(f.getModifiers()) && !f.isSynthetic()) fields.add(f);
         }
+        // Besides its own methods, those it has through Java's rules: its bridge methods (but a
+        // covariant one that the superclass has already) and the methods of its interfaces that no
+        // class of its chain declares (but those a public superclass has already).
         for (Method m : c.getDeclaredMethods())
             if (shown(m.getModifiers()) && (!m.isSynthetic() || m.isBridge() && !(covariant(m) && implemented(m)))) methods.add(m);
-        if (!c.isInterface())   // what the class has only through its interfaces: default and abstract methods
+        if (!c.isInterface())
             for (Method m : c.getMethods())
                 if (m.getDeclaringClass().isInterface() && !(implemented(m) && Modifier.isPublic(c.getSuperclass().getModifiers())))
                     methods.add(m);
