@@ -144,6 +144,7 @@ namespace QuadeTra
                         }
                         break;
                     }
+                    catch (ObjectDisposedException) { break; }
                     catch (InvalidOperationException) {}
                     catch (System.ComponentModel.Win32Exception) {}
                 }
@@ -240,7 +241,7 @@ namespace QuadeTra
             }
         } // end: MessageThreadCanceller
 
-        private Hashtable appContextTable = new Hashtable();
+        private static Hashtable appContextTable = Hashtable.Synchronized(new Hashtable());
 
         /// <summary>
         /// Running threads have their message loop ended after a 7000 ms one-shot timer. Sleeping
