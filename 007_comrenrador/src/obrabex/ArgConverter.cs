@@ -168,8 +168,8 @@ namespace com.renrador.obrabex
 					Type dotNetArrayType = getType(dotNetArrayName);
 					// A short[] wrapper passed for a byte[] parameter keeps the byte[] signature,
 					// so each element is narrowed by mapToNonJavaPrimitive. In every other case
-					// the wrapper's own type wins.
-					if (!isShortByteConversion (dotNetArrayType, signature))
+					// the wrapper's own type wins when it resolves.
+					if (dotNetArrayType != null && !isShortByteConversion (dotNetArrayType, signature))
 						signature = dotNetArrayType;
 					// When neither the wrapper name nor the signature resolves to a type, elements
 					// are converted as object[].
