@@ -22,6 +22,11 @@ namespace Tests
         }
     }
 
+    public class Shelf<T>
+    {
+        public static string label = "none";
+    }
+
     public static class Arithmetic
     {
         public static int Divide(int dividend, int divisor, out int remainder)
@@ -100,6 +105,10 @@ namespace Tests
                 "field $1 owner", "prop $1 Balance", "sfield Tests.Account bank", "prop Tests.Account Rate");
             Assert.Equal(new[] { "$2 = null", "$3 = null", "$4 = null", "$5 = null",
                 "$6 = string Ada", "$7 = int 12", "$8 = string Babbage", "$9 = int 5" }, lines.Skip(1));
+            // A static field of a generic class, with the type arguments as Java sends them.
+            new BELTATRADotNetDispatcher().setObjectStaticField("Tests.Shelf`1", "label", "System.String", "top",
+                new[] { ObjectRegistry.instance.register(typeof(string)) });
+            Assert.Equal("top", Shelf<string>.label);
         }
 
         [Fact]

@@ -213,7 +213,7 @@ namespace com.renrador.obrabex
                     {
                         argTypes = (Array)genericParams;
                     }
-                    int len = argTypes.Length-1;
+                    int len = argTypes.Length;
                     Type[] typesArray = new Type[len];
                     for (int i = 0; i < len; i++)
                     {
@@ -294,7 +294,7 @@ namespace com.renrador.obrabex
                     {
                         argTypes = (Array)genericParams;
                     }
-                    int len = argTypes.Length-1;
+                    int len = argTypes.Length;
                     Type[] typesArray = new Type[len];
                     for (int i = 0; i < len; i++)
                     {
@@ -365,7 +365,7 @@ namespace com.renrador.obrabex
                     {
                         argTypes = (Array)genericParams;
                     }
-                    int len = argTypes.Length-1;
+                    int len = argTypes.Length;
                     Type[] typesArray = new Type[len];
                     for (int i = 0; i < len; i++)
                     {
@@ -436,7 +436,7 @@ namespace com.renrador.obrabex
                     {
                         argTypes = (Array)genericParams;
                     }
-                    int len = argTypes.Length-1;
+                    int len = argTypes.Length;
                     Type[] typesArray = new Type[len];
                     for (int i = 0; i < len; i++)
                     {
@@ -503,7 +503,7 @@ namespace com.renrador.obrabex
                     {
                         argTypes = (Array)genericParams;
                     }
-                    int len = argTypes.Length-1;
+                    int len = argTypes.Length;
                     Type[] typesArray = new Type[len];
                     for (int i = 0; i < len; i++)
                     {
@@ -571,7 +571,7 @@ namespace com.renrador.obrabex
                     {
                         argTypes = (Array)genericParams;
                     }
-                    int len = argTypes.Length-1;
+                    int len = argTypes.Length;
                     Type[] typesArray = new Type[len];
                     for (int i = 0; i < len; i++)
                     {
@@ -638,7 +638,7 @@ namespace com.renrador.obrabex
                     {
                         argTypes = (Array)genericParams;
                     }
-                    int len = argTypes.Length-1;
+                    int len = argTypes.Length;
                     Type[] typesArray = new Type[len];
                     for (int i = 0; i < len; i++)
                     {
@@ -705,7 +705,7 @@ namespace com.renrador.obrabex
                     {
                         argTypes = (Array)genericParams;
                     }
-                    int len = argTypes.Length-1;
+                    int len = argTypes.Length;
                     Type[] typesArray = new Type[len];
                     for (int i = 0; i < len; i++)
                     {
@@ -772,7 +772,7 @@ namespace com.renrador.obrabex
                     {
                         argTypes = (Array)genericParams;
                     }
-                    int len = argTypes.Length-1;
+                    int len = argTypes.Length;
                     Type[] typesArray = new Type[len];
                     for (int i = 0; i < len; i++)
                     {
