@@ -457,7 +457,12 @@ namespace com.renrador.obrabex
 							{
 								//let yourself be wrong.
 								if (keyObj != null)
-									keyObj = convert(keyObj.ToString(), System.Type.GetType(keyObjType));
+								{
+									if (keyObjType == "char")
+										keyObj = convert(keyObj.ToString(), typeof(System.Char));
+									else
+										keyObj = convert(keyObj.ToString(), System.Type.GetType(keyObjType));
+								}
 								else
 									keyObj = convert((String)keyObj, System.Type.GetType(keyObjType));
 							}
@@ -606,8 +611,8 @@ namespace com.renrador.obrabex
 			}
 			if (destType == typeof(System.UInt16))
 			{
-				Int16 resU16 = Int16.Parse(stringObj);
-				return (Char)resU16;
+				UInt16 resU16 = UInt16.Parse(stringObj);
+				return resU16;
 			}
 			if (destType == typeof(System.Boolean))
 			{
