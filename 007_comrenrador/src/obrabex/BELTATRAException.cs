@@ -53,7 +53,7 @@ namespace com.renrador.obrabex
 			info.AddValue("objID", objID, typeof(Int64));
 			info.AddValue("innerClassName", this.innerClassName, typeof(String));
 			info.AddValue("innerStackTrace", this.innerStackTrace, typeof(String));
-			info.AddValue("Message", this.Message, typeof(String));
+			base.GetObjectData(info, context);
 		}
 	}
 }
