@@ -606,8 +606,8 @@ namespace com.renrador.obrabex
 			}
 			if (destType == typeof(System.Char))
 			{
-				Int16 resI16 = Int16.Parse(stringObj);
-				return (Char)resI16;
+				Int32 resI32 = Int32.Parse(stringObj);
+				return unchecked((Char)resI32);
 			}
 			if (destType == typeof(System.UInt16))
 			{

@@ -444,10 +444,10 @@ namespace com.renrador.obrabex
 
 			if (destType == typeof(char))
 			{
-				// A char travels as its numeric code, so "65" becomes 'A'. Values above 32767
-				// overflow the short parse.
-				short theShortValue = short.Parse(stringObj);
-				return (char) theShortValue;
+				// A char travels as its numeric code, so "65" becomes 'A'. The code is read as
+				// an int, so values above 32767 are kept as their 16-bit character.
+				int theCodeValue = int.Parse(stringObj);
+				return unchecked((char) theCodeValue);
 			}
 
 			if (destType == typeof(Boolean))
