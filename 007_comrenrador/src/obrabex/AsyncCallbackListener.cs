@@ -60,9 +60,13 @@ namespace com.renrador.obrabex
                 }
 			}
             catch (System.IO.IOException) {
+                // Release the dispatcher if the Java side still answers.
+                try { if (dispatcher != null) dispatcher.killCallback(); } catch (Exception) {}
                 return;
             }
             catch (System.Net.WebException) {
+                // Release the dispatcher if the Java side still answers.
+                try { if (dispatcher != null) dispatcher.killCallback(); } catch (Exception) {}
                 return;
             }
             catch (ThreadAbortException) {

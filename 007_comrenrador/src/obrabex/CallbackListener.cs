@@ -182,10 +182,14 @@ namespace com.renrador.obrabex
                 }
 			}
 			catch (IOException) {
-				// occurs when socket reset externally.  Ignore
+				// occurs when socket reset externally.  Release the dispatcher if the Java side
+				// still answers, and stop.
+				try { if (d != null) d.killCallback(); } catch (Exception) {}
 	        }
 	        catch (WebException) {
-				// occurs when socket reset externally.  Ignore
+				// occurs when socket reset externally.  Release the dispatcher if the Java side
+				// still answers, and stop.
+				try { if (d != null) d.killCallback(); } catch (Exception) {}
 	        }
 	        catch (ThreadAbortException) {
 				d.killCallback();
@@ -198,6 +202,7 @@ namespace com.renrador.obrabex
 	        }
 			catch (Exception e)
 			{
+				if (d != null) d.killCallback();
 				if (e is InvalidCallbackException) {
 					// InvalidCallbackException is rethrown without the diagnostic output that
 					// other exceptions get.
