@@ -43,7 +43,7 @@ namespace com.renrador.obrabex
 						Object other = args[0];
 						if (other == null) return false;
 						if (theProxy.GetType() != other.GetType()) return false;
-						Equals(getInvocationHandler(other));
+						return Equals(getInvocationHandler(other));
 					}
 					else
 						return Equals(getInvocationHandler(args[0]), getInvocationHandler(args[1]));
