@@ -182,7 +182,7 @@ namespace com.renrador.obrabex
 						if (returnType.IsPrimitiveNotPtr() || returnType.IsValueType)
 						{
 							// Unbox yields an address, so each Ldind reads the primitive back;
-							// other structs are left as an address. Char is read as U2 and Boolean
+							// other value types are copied out with Ldobj. Char is read as U2 and Boolean
 							// as I1.
 							ilGen.Emit(OpCodes.Unbox, returnType);
 
@@ -229,6 +229,10 @@ namespace com.renrador.obrabex
 							else if (returnType == typeof(Boolean)) 
 							{
 								ilGen.Emit(OpCodes.Ldind_I1);
+							}
+							else
+							{
+								ilGen.Emit(OpCodes.Ldobj, returnType);
 							}
 						}
 					}
