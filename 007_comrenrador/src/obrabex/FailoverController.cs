@@ -44,7 +44,7 @@ namespace com.renrador.obrabex {
 		// This static map maps proxies to controllers
 		// No need to do this with javaSideIDs, because every FailoverProxy and
 		// every proxy returned from a method will have a different proxy
-		private static Hashtable failoverProxyRegistry = Hashtable.Synchronized(new Hashtable());
+		private static ConditionalWeakTable<object, FailoverController> failoverProxyRegistry = new ConditionalWeakTable<object, FailoverController>();
 
 		/// <summary>
 		/// Convenience class that makes IDictionary-comparison of
@@ -326,7 +326,10 @@ namespace com.renrador.obrabex {
 		/// <param name="theController">The FailoverController for the TransparentProxy.</param>
 		internal static void register(Object theProxy, FailoverController theController) {
 
-			failoverProxyRegistry[new ProxyWrapper(theProxy)] = theController;
+			lock (failoverProxyRegistry) {
+				failoverProxyRegistry.Remove(theProxy);
+				failoverProxyRegistry.Add(theProxy, theController);
+			}
 		}
 
 		/// <summary>
@@ -334,7 +337,8 @@ namespace com.renrador.obrabex {
 		/// </summary>
 		/// <param name="name">The name of the .NET proxy, as registered by the .NET side.</param>
 		internal static void initialize(Object theProxy, String theUrl, String name) {
-			FailoverController theController = (FailoverController)failoverProxyRegistry[new ProxyWrapper(theProxy)];
+			FailoverController theController;
+			failoverProxyRegistry.TryGetValue(theProxy, out theController);
 			// On Mono a proxy may be unregistered and is skipped; elsewhere a missing controller
 			// causes a NullReferenceException on the next line.
 			if (theController == null && MonoDetector.IsOnMono) {
@@ -352,7 +356,8 @@ namespace com.renrador.obrabex {
             FailoverController theController = (FailoverController)nameControllerMap["default"];
             String theUrl = theController.ActiveUrl;
 
-            FailoverController foController = (FailoverController)failoverProxyRegistry[new ProxyWrapper(theProxy)];
+            FailoverController foController;
+            failoverProxyRegistry.TryGetValue(theProxy, out foController);
             foController.initializeController(theUrl, "default");
         }
 
