@@ -91,6 +91,7 @@ namespace com.renrador.obrabex
 				// the last interval are drained now. The emptied list becomes the new
 				// releaseLater. An ID therefore waits at most about two intervals, for example up
 				// to roughly 4000 ms with the default delay.
+				lock (objMap)
 				lock (releaserQueueLock)
 				{
 					releaseNow = releaseLater;
