@@ -156,7 +156,7 @@ namespace com.renrador.obrabex
 					{
 						ilGen.Emit(OpCodes.Ldloc, paramArray);
 						ilGen.Emit(OpCodes.Ldc_I4, curParam);
-						ilGen.Emit(OpCodes.Ldarg, curParam + 1);
+						ilGen.Emit(OpCodes.Ldarg, (short)(curParam + 1));
 						// Value types are boxed so they fit in the object array; reference types
 						// are stored as they are.
 						if (paramTypes[curParam].IsPrimitiveNotPtr() || paramTypes[curParam].IsValueType)

@@ -38,7 +38,7 @@ namespace com.renrador.obrabex
 				il.Emit(OpCodes.Ldarg_0);
 				for (int i = 1; i <= paramTypes.Length; ++i)
 				{
-					il.Emit(OpCodes.Ldarg, i);
+					il.Emit(OpCodes.Ldarg, (short)i);
 				}
 				il.Emit(OpCodes.Call, c);
 				il.Emit(OpCodes.Ret);

@@ -631,7 +631,7 @@ namespace com.renrador.obrabex
                 constructorIL.Emit(OpCodes.Ldarg_0);
                 for (int i = 1; i <= paramTypes.Length; ++i)
                 {
-                    constructorIL.Emit(OpCodes.Ldarg, i);
+                    constructorIL.Emit(OpCodes.Ldarg, (short)i);
                 }
                 constructorIL.Emit(OpCodes.Call, c);
                 constructorIL.Emit(OpCodes.Ret);

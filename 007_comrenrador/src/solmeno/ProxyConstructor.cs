@@ -273,7 +273,7 @@ namespace com.renrador.solmeno
         for (int i = 0; i < genClasses.Length; i++) {
           ilGen.Emit(OpCodes.Ldloc, paramBuff);
           ilGen.Emit(OpCodes.Ldc_I4, i);
-          ilGen.Emit(OpCodes.Ldarg, i+1);
+          ilGen.Emit(OpCodes.Ldarg, (short)(i+1));
           // Value-type arguments must be boxed before they can be stored in the object[].
           if (genClasses[i].IsPrimitiveNotPtr() || genClasses[i].IsValueType ) {
             ilGen.Emit(OpCodes.Box, genClasses[i]);

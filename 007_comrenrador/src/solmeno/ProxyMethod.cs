@@ -514,9 +514,9 @@ namespace com.renrador.solmeno {
                         mBuilderGenerator.Emit(OpCodes.Ldloc, toarr);
                         mBuilderGenerator.Emit(OpCodes.Ldc_I4, i);
                         if (mi.isStatic) {
-                            mBuilderGenerator.Emit(OpCodes.Ldarg, i);
+                            mBuilderGenerator.Emit(OpCodes.Ldarg, (short)i);
                         } else {
-                            mBuilderGenerator.Emit(OpCodes.Ldarg, i + 1);
+                            mBuilderGenerator.Emit(OpCodes.Ldarg, (short)(i + 1));
                         }
                         // Value types must be boxed before Stelem_Ref stores them into an object
                         // array; reference arguments are stored as they are.
