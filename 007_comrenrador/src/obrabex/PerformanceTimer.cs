@@ -44,7 +44,7 @@ namespace com.renrador.obrabex
 			endSnapshot = elapsedTimeCounter.NextValue();
 			float deltaTime = endSnapshot-startSnapshot;
 			total += deltaTime;
-			if (callDepth == 0)
+			if (callDepth != 0)
 			{
 				proxy += deltaTime;
 			}
