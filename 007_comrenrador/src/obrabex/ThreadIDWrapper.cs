@@ -6,6 +6,7 @@ namespace com.renrador.obrabex
 	/// Implements ILogicalThreadAffinative so remoting carries the thread ID along with the call
 	/// context.
 	/// </summary>
+	[System.Serializable]
 	internal class ThreadIDWrapper : ILogicalThreadAffinative
 	{
 		private byte[] m_threadID;
