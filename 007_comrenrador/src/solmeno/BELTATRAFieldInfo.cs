@@ -324,14 +324,6 @@ namespace com.renrador.solmeno
 			{
 				result += className.GetHashCode();
 			}
-			if (modifiers != null)
-			{
-				result += modifiers.GetHashCode();
-			}
-			if (val != null)
-			{
-				result += val.GetHashCode();
-			}
 			return result;
 		}
 
