@@ -528,15 +528,11 @@ namespace com.renrador.solmeno
 		}
 
 		/// <summary>
-		/// Array hashes are by reference, so two objects that are Equal can still hash differently.
+		/// Only the fields compared by Equals are hashed, with parameter classes hashed by content.
 		/// </summary>
 		public override int GetHashCode()
 		{
 			int retVal = 0;
-			if (modifiers != null)
-			{
-				retVal += modifiers.GetHashCode();
-			}
 			if (methodName != null)
 			{
 				retVal += methodName.GetHashCode();
@@ -547,7 +543,10 @@ namespace com.renrador.solmeno
 			}
 			if (paramClasses != null)
 			{
-				retVal += paramClasses.GetHashCode();
+				foreach (string s in paramClasses)
+				{
+					retVal = retVal * 31 + (s != null ? s.GetHashCode() : 0);
+				}
 			}
 			return retVal;
 		}
