@@ -93,65 +93,74 @@ namespace com.renrador.solmeno
             catch (InvalidOperationException)
             {
                 // A pooled client whose stream can no longer be obtained is closed and replaced by
-                // a freshly connected one; the retry uses the plain stream even when SSL is on.
+                // a freshly connected one; the retry uses the SSL stream when SSL is on.
                 tcpClient = tcpClientFactory.forceNewInstance(theEndPoint, host, tcpClient);
-                tmpOutputStream = new BufferedStream(tcpClient.GetStream(), 256);
-                inputStream = new BufferedStream(tcpClient.GetStream(), 64);
+                theStreamForNetworkStream = m_useSSL ? ((SslTcpClient)tcpClient).getSSLStream() : tcpClient.GetStream();
+                tmpOutputStream = new BufferedStream(theStreamForNetworkStream, 256);
+                inputStream = new BufferedStream(theStreamForNetworkStream, 64);
             }
 
             responseHeaders = new TransportHeaders();
-            // Only a CompressibleMemoryStream carries the base buffer and compression state needed
-            // to frame the request; any other stream type is rejected before anything is written.
-            CompressibleMemoryStream cms = requestStream as CompressibleMemoryStream;
-            if (cms == null)
+            try
             {
-                throw new InvalidStreamException();
-            }
+                // Only a CompressibleMemoryStream carries the base buffer and compression state needed
+                // to frame the request; any other stream type is rejected before anything is written.
+                CompressibleMemoryStream cms = requestStream as CompressibleMemoryStream;
+                if (cms == null)
+                {
+                    throw new InvalidStreamException();
+                }
 
-            MemoryStream compressibleRequestStream = cms.BaseStream;
+                MemoryStream compressibleRequestStream = cms.BaseStream;
          
-            if (cms.IsCompressed)
-            {
-                // Closing a compressed stream first, before its base buffer and length are read
-                // below, so the sent length covers all compressed bytes.
-                cms.Close();
-            }
+                if (cms.IsCompressed)
+                {
+                    // Closing a compressed stream first, before its base buffer and length are read
+                    // below, so the sent length covers all compressed bytes.
+                    cms.Close();
+                }
             
-            // Write the preamble.
-            BELTATRATcpTransportHelper.writePreamble(tmpOutputStream, cms.IsCompressed, false, MapEnumHelper.MapEnums);
+                // Write the preamble.
+                BELTATRATcpTransportHelper.writePreamble(tmpOutputStream, cms.IsCompressed, false, MapEnumHelper.MapEnums);
             
-            // GetBuffer returns the whole backing array, which can be longer than the data; only
-            // Length bytes are sent.
-            byte[] requestBuffer = compressibleRequestStream.GetBuffer();
-            int requestContentLength = (int) compressibleRequestStream.Length;
+                // GetBuffer returns the whole backing array, which can be longer than the data; only
+                // Length bytes are sent.
+                byte[] requestBuffer = compressibleRequestStream.GetBuffer();
+                int requestContentLength = (int) compressibleRequestStream.Length;
 
-            BELTATRATcpTransportHelper.writeContentLength(tmpOutputStream, requestContentLength);            
-            if (cms.IsCompressed)
-            {
-                int uncompressedContentLength = cms.TotalUncompressedBytes;
-                BELTATRATcpTransportHelper.writeContentLength(tmpOutputStream, uncompressedContentLength);
-            }
+                BELTATRATcpTransportHelper.writeContentLength(tmpOutputStream, requestContentLength);            
+                if (cms.IsCompressed)
+                {
+                    int uncompressedContentLength = cms.TotalUncompressedBytes;
+                    BELTATRATcpTransportHelper.writeContentLength(tmpOutputStream, uncompressedContentLength);
+                }
 
-            // okay, send the request
-            tmpOutputStream.Write(requestBuffer, 0, requestContentLength);
-            tmpOutputStream.Flush();
+                // okay, send the request
+                tmpOutputStream.Write(requestBuffer, 0, requestContentLength);
+                tmpOutputStream.Flush();
                         
-            // Get the response.
-            bool responseIsCompressed;
-            // The reply's second length field is present only when its preamble says compressed,
-            // mirroring how the request was written.
-            BELTATRATcpTransportHelper.readPreamble(inputStream, out responseIsCompressed);
-            int totalLength = BELTATRATcpTransportHelper.readContentLength(inputStream);
-            int uncompressedTotalLength = 0;
-            if (responseIsCompressed)
-            {
-                uncompressedTotalLength = BELTATRATcpTransportHelper.readContentLength(inputStream);
-            }
+                // Get the response.
+                bool responseIsCompressed;
+                // The reply's second length field is present only when its preamble says compressed,
+                // mirroring how the request was written.
+                BELTATRATcpTransportHelper.readPreamble(inputStream, out responseIsCompressed);
+                int totalLength = BELTATRATcpTransportHelper.readContentLength(inputStream);
+                int uncompressedTotalLength = 0;
+                if (responseIsCompressed)
+                {
+                    uncompressedTotalLength = BELTATRATcpTransportHelper.readContentLength(inputStream);
+                }
 
-            responseStream = BELTATRATcpTransportHelper.createMemoryStream(inputStream, totalLength, responseIsCompressed, uncompressedTotalLength);
-            // The client goes back to the pool only after the full reply is read; if any step
-            // above throws, it is never released.
-            tcpClientFactory.release(tcpClient);
+                responseStream = BELTATRATcpTransportHelper.createMemoryStream(inputStream, totalLength, responseIsCompressed, uncompressedTotalLength);
+                // The client goes back to the pool only after the full reply is read; if any step
+                // above throws, the connection is closed instead.
+                tcpClientFactory.release(tcpClient);
+            }
+            catch
+            {
+                tcpClient.Close();
+                throw;
+            }
         }
         
         public void AsyncProcessResponse(IClientResponseChannelSinkStack sinkStack,
