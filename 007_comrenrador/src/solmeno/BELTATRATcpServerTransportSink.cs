@@ -292,9 +292,13 @@ namespace com.renrador.solmeno
                     }                        
                 }                
             }
-                // if this is thrown, just shut down connection
+                // if this is thrown after stopListening, just shut down connection
             catch (SocketException)
             {
+                if (!stopped)
+                {
+                    throw;
+                }
             }
         }
         
