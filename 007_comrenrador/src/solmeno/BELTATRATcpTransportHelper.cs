@@ -135,9 +135,11 @@ namespace com.renrador.solmeno
             // This will return after sizeof(int) bytes are presented
             byte[] contentBuffer = new byte[4];
             Thread.Sleep(0);
-            // One Read call, with its result unchecked; fewer than 4 bytes arriving leaves the
-            // remaining bytes zero.
-            stream.Read(contentBuffer, 0, 4);
+            // Reads until all 4 bytes arrive; if they cannot be read, the header is rejected.
+            if (!readFully(stream, contentBuffer, 4))
+            {
+                throw new RemotingException(Messages.getMessage("JNBTCPTRANSPORTHELPER_1"));
+            }
 
             // shift out the bytes
             // this assumes little Endian on both sides
