@@ -1,6 +1,7 @@
 using System;
 using BookService;
 using com.renrador.obrabex;
+using com.renrador.solmeno;
 using Xunit;
 
 namespace Tests
@@ -41,6 +42,14 @@ namespace Tests
             Assert.NotSame(id, registry.register(new Author("Don", "DeLillo")));
             // Strings go to Java as they are.
             Assert.Equal("text", registry.register("text"));
+        }
+
+        [Fact]
+        public void AJavaSideUrlWithoutAPortTakesTheSchemesDefault()
+        {
+            GeneralizedURI http = new GeneralizedURI("http://javahost/JavaEntry");
+            Assert.Equal(new object[] { "javahost", 80, "/JavaEntry" }, new object[] { http.Host, http.Port, http.Path });
+            Assert.Equal("localhost", new GeneralizedURI("sharedmem:///BELTATRADispatcher").Host);
         }
     }
 }

@@ -76,9 +76,10 @@ namespace com.renrador.solmeno {
 						this.path = "/";
 					}
 				} else {
-					// No port, use the scheme's defaults
+					// No port, use the scheme's default port, and its default host if none is given
 					this.port = defaultPort(this.scheme);
-					this.host = defaultHost(this.scheme);
+					String givenHost = pathStart != -1 ? uriString.Substring(hostStart, pathStart - hostStart) : uriString.Substring(hostStart);
+					this.host = givenHost.Length > 0 ? givenHost : defaultHost(this.scheme);
 					
 					if (pathStart != -1) {
 						this.path = uriString.Substring(pathStart);
