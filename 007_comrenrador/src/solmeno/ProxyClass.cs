@@ -180,10 +180,10 @@ namespace com.renrador.solmeno
 				TypeBuilder enclosingClass = ( TypeBuilder)typeBuilders[ enclosingClassName ];
 				if ( enclosingClass == null )
 				{
-					// Falls back to an enclosing type already loaded, and assumes it is a
+					// Falls back to an enclosing type already loaded, taken only if it is a
 					// TypeBuilder; a null result means the enclosing class was replaced by a
 					// substitute proxy, so no nested type is defined.
-					enclosingClass = (TypeBuilder)ObjectHelper.getType(enclosingClassName);
+					enclosingClass = ObjectHelper.getType(enclosingClassName) as TypeBuilder;
 				}
 				if ( enclosingClass == null )
 				{
