@@ -1000,7 +1000,7 @@ namespace com.renrador.solmeno
                     generator.Emit(OpCodes.Ldc_I4_0);
                     break;
                 case "System.Char":
-                    generator.Emit(OpCodes.Ldc_I4_S, 32);
+                    generator.Emit(OpCodes.Ldc_I4_S, (byte)32);
                     break;
                 case "System.Boolean":
                     generator.Emit(OpCodes.Ldc_I4_0);

@@ -957,7 +957,7 @@ namespace com.renrador.solmeno {
                     return;
                 case "System.Char":
                     // Char uses a space here, while loadDefaultValue uses zero.
-                    generator.Emit(OpCodes.Ldc_I4_S, 32);
+                    generator.Emit(OpCodes.Ldc_I4_S, (byte)32);
                     return;
                 case "System.Boolean":
                     generator.Emit(OpCodes.Ldc_I4_0);
