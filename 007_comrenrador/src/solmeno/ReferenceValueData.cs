@@ -93,6 +93,8 @@ namespace com.renrador.solmeno
             (InternedClassInfo)referenceValueInfo[NestedClassConverter.javaFullName(bcName)];
         /* There will be a valid ric if bcName in the referenceValue.xml file.
          */
+        if (ric == null)
+          continue;
         ReferenceValueOptions ric_rvo = ric.referenceOrValue;
         // Only a non-default parent setting can change the child.
         if (ric_rvo != ReferenceValueOptions.ByReference) {
@@ -137,7 +139,7 @@ namespace com.renrador.solmeno
       InternedClassInfo baseValue = value;
       // Walks this class and each base, checking the interfaces listed for each one.
       while (baseClass != null && baseClass != typeof(obrabex.ObjectWrapper)) {
-        String[] ifaceNames = baseValue.interfaces;
+        String[] ifaceNames = baseValue != null ? baseValue.interfaces : new String[0];
         if (ifaceNames.Length > 0) {
           foreach(String iName in ifaceNames) {
             InternedClassInfo iric = 
