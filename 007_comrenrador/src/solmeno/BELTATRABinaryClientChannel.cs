@@ -43,9 +43,9 @@ namespace com.renrador.solmeno
                             m_ChannelName = (string)entry.Value;
                             break;
                         case "priority":
-                            // The value must already be a boxed int; a string such as "2" throws
-                            // InvalidCastException.
-                            m_ChannelPriority = (int)entry.Value;
+                            // The value may be an int or a string from a config file; both are
+                            // converted.
+                            m_ChannelPriority = Convert.ToInt32(entry.Value);
                             break;
                         case "N2JUseSSL":
                             // The value must be a string such as "true" or "false"; anything else

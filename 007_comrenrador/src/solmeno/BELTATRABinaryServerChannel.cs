@@ -33,7 +33,7 @@ namespace com.renrador.solmeno
                         m_ChannelName = (string)entry.Value;
                         break;
                     case "priority":
-                        m_ChannelPriority = (int)entry.Value;
+                        m_ChannelPriority = Convert.ToInt32(entry.Value);
                         break;
                     case "port":
                         m_Port = Int32.Parse((string)entry.Value);

@@ -87,9 +87,9 @@ namespace com.renrador.solmeno
 							break;
 						
 						case "priority":
-							// The priority value must already be an int; a string from a config
-							// file would make this cast throw.
-							m_ChannelPriority = (int)entry.Value;
+							// The priority value may be an int or a string from a config
+							// file; both are converted.
+							m_ChannelPriority = Convert.ToInt32(entry.Value);
 							break;
 
 						case "jvm":

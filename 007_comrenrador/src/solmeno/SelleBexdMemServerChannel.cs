@@ -38,7 +38,7 @@ namespace com.renrador.solmeno
 							break;
 						
 						case "priority":
-							m_ChannelPriority = (int)entry.Value;
+							m_ChannelPriority = Convert.ToInt32(entry.Value);
 							break;
 					}
 				}
