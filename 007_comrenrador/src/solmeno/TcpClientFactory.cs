@@ -288,6 +288,11 @@ namespace com.renrador.solmeno
             {
                 openClients.Add(tcpClient);
                 Timer timer = (Timer) clientTimerMap[tcpClient];
+                if (timer == null)
+                {
+                    timer = new Timer(releaser, tcpClient, Timeout.Infinite, Timeout.Infinite);
+                    clientTimerMap[tcpClient] = timer;
+                }
                 timer.Change(dotNetTimeout, Timeout.Infinite);
                 Monitor.Pulse(openClients);
             }
