@@ -35,6 +35,7 @@ namespace com.renrador.transaction
 		private bool isDotNetRollbackInProgress = false;
         private bool jtaTransactionCompleted = false;
         private bool dotNetTransactionCompleted = false;
+        private readonly object completionLock = new object();
 
 		private ManualResetEvent blockDotNetPrepare;
 		private ManualResetEvent blockJTAPrepare;
@@ -258,11 +259,16 @@ namespace com.renrador.transaction
 		// called by JTA side to conclude this transaction
 		public void setJTATransactionCompleted(String status) 
 		{
-            jtaTransactionCompleted = true;
-			jtaStatus = status;
+            bool runComplete;
+            lock (completionLock)
+            {
+                jtaTransactionCompleted = true;
+                jtaStatus = status;
+                runComplete = dotNetTransactionCompleted;
+            }
 			Trace.WriteLineIf(traceSwitch.TraceWarning, "DotNetDependentTM.setJTATransactionCompleted() invoked");
 			// Whichever completion arrives second triggers the status check.
-			if (dotNetTransactionCompleted)
+			if (runComplete)
 			{
 				transactionComplete();
 			}
@@ -271,10 +277,15 @@ namespace com.renrador.transaction
 		// called by .NET side to inform us of its transaction status at resolution...
 		private void transactionCompleteHandler(object sender, TransactionEventArgs e)
 		{
-            dotNetTransactionCompleted = true;
+            bool runComplete;
+            lock (completionLock)
+            {
+                dotNetTransactionCompleted = true;
+                dotNetStatus = e.Transaction.TransactionInformation.Status;
+                runComplete = jtaTransactionCompleted;
+            }
 			Trace.WriteLineIf(traceSwitch.TraceWarning, "DotNetDependentTM.transactionCompleteHandler() invoked");
-			dotNetStatus = e.Transaction.TransactionInformation.Status;
-			if (jtaTransactionCompleted)
+			if (runComplete)
 			{
 				transactionComplete();
 			}
