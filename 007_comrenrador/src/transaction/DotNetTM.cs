@@ -33,6 +33,8 @@ namespace com.renrador.transaction
 		static Dictionary<IEnlistmentNotification, Transaction> rmToTransaction;
 		// synchronize on accessing the static variables above
 		static Dictionary<string, Object> threadToLock ;
+		// guards creation of and every access to the dictionaries above
+		private static readonly Object mapLock = new Object();
 
 		static TransactionCompletedEventHandler transactionCompletedHandler;
 		
@@ -73,37 +75,40 @@ namespace com.renrador.transaction
 			// gives "123".
 			String threadID = convertToString(ThreadID.getThreadID());
 
-			// The dictionaries are created on first use without any lock;
+			// The dictionaries are created on first use under mapLock;
 			// areTransactionsEvenEnabled reports true from then on.
-			if (threadToRM == null) 
+			lock (mapLock)
 			{
-				threadToRM = new Dictionary<string,System.Transactions.IEnlistmentNotification>();
-				rmToTransaction = new Dictionary<System.Transactions.IEnlistmentNotification, System.Transactions.Transaction>();
-				threadToLock = new Dictionary<string,object>();
-			}
-			// A second call from the same thread ID while its transaction is still open enlists no
-			// new resource manager.
-			if (!threadToRM.ContainsKey(threadID)) 
-			{
-				DotNetTransactionRM rm = new DotNetTransactionRM(threadID, timeoutInSeconds, currentTransaction);
-				threadToRM.Add(threadID, rm);
-				rmToTransaction.Add(rm, currentTransaction);
-				Object threadLock = new Object();
-				threadToLock.Add(threadID, threadLock);
-				lock (threadLock) 
+				if (threadToRM == null) 
 				{
-					try 
+					threadToRM = new Dictionary<string,System.Transactions.IEnlistmentNotification>();
+					rmToTransaction = new Dictionary<System.Transactions.IEnlistmentNotification, System.Transactions.Transaction>();
+					threadToLock = new Dictionary<string,object>();
+				}
+				// A second call from the same thread ID while its transaction is still open enlists no
+				// new resource manager.
+				if (!threadToRM.ContainsKey(threadID)) 
+				{
+					DotNetTransactionRM rm = new DotNetTransactionRM(threadID, timeoutInSeconds, currentTransaction);
+					threadToRM.Add(threadID, rm);
+					rmToTransaction.Add(rm, currentTransaction);
+					Object threadLock = new Object();
+					threadToLock.Add(threadID, threadLock);
+					lock (threadLock) 
 					{
-						currentTransaction.EnlistVolatile(rm, EnlistmentOptions.None);
-					} 
-					catch (Exception e) 
-					{
-						// A failed enlistment removes every mapping it added, so a later call can
-						// try again.
-						threadToRM.Remove(threadID);
-						rmToTransaction.Remove(rm);
-						threadToLock.Remove(threadID);
-						throw e;
+						try 
+						{
+							currentTransaction.EnlistVolatile(rm, EnlistmentOptions.None);
+						} 
+						catch (Exception e) 
+						{
+							// A failed enlistment removes every mapping it added, so a later call can
+							// try again.
+							threadToRM.Remove(threadID);
+							rmToTransaction.Remove(rm);
+							threadToLock.Remove(threadID);
+							throw e;
+						}
 					}
 				}
 			}
@@ -113,9 +118,12 @@ namespace com.renrador.transaction
 		{
 			// Called from the transaction's completion event, which frees the thread ID for a new
 			// transaction.
-			threadToRM.Remove(threadID);
-			rmToTransaction.Remove(aRM);
-			threadToLock.Remove(threadID);
+			lock (mapLock)
+			{
+				threadToRM.Remove(threadID);
+				rmToTransaction.Remove(aRM);
+				threadToLock.Remove(threadID);
+			}
 		}
 
 		public static bool areTransactionsEvenEnabled() 
@@ -126,7 +134,10 @@ namespace com.renrador.transaction
 		public static bool isWithinTransactionScope(byte[] threadID) 
 		{
 			// Throws if enable has never run, because the dictionary is still null.
-			return threadToRM.ContainsKey(convertToString(threadID));
+			lock (mapLock)
+			{
+				return threadToRM.ContainsKey(convertToString(threadID));
+			}
 		}
 
 		private static String convertToString(byte [] threadID) 
