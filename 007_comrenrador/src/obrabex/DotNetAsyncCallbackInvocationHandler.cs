@@ -66,7 +66,7 @@ namespace com.renrador.obrabex
 			// method that this invocation corresponds to.  We need to package this information up and
 			// throw it on a queue for the callback thread to deal with.
 
-			// this is a fix to CR 16715 - the work is supposed to be done by the JVM thread when the item is added to the
+			// the work is supposed to be done by the JVM thread when the item is added to the
 			// SolmeNo's hashtable, but it takes too long.  Instead, we use a lock to wait until the dispatcher is not
 			// null, which is not an expensive procedure because locks are always async (unless there is contention) and
 			// the lock is usually discarded almost immediately because the dispatcher is usually established before the
