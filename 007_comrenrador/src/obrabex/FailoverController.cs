@@ -46,46 +46,6 @@ namespace com.renrador.obrabex {
 		// every proxy returned from a method will have a different proxy
 		private static ConditionalWeakTable<object, FailoverController> failoverProxyRegistry = new ConditionalWeakTable<object, FailoverController>();
 
-		/// <summary>
-		/// Convenience class that makes IDictionary-comparison of
-		/// proxy objects simpler to carry out within
-		/// this class.
-		/// </summary>
-		private class ProxyWrapper {
-			private object theProxy;
-
-			public ProxyWrapper(object p) {
-				theProxy = p;
-			}
-
-			/// <summary>
-			/// Compares by reference, so two wrappers are equal only when they wrap the very same
-			/// proxy instance.
-			/// </summary>
-			public override bool Equals(object obj) {
-
-				if (obj == null || !(obj is ProxyWrapper)) {
-					return false;
-				}
-
-				Object wrappedProxy = ((ProxyWrapper)obj).theProxy;
-
-				if (this.theProxy == wrappedProxy) {
-					return true;
-				}
-
-				return false;				
-			}
-
-			/// <summary>
-			/// A constant hash keeps lookups consistent with reference equality, at the cost of
-			/// turning every registry lookup into a linear scan.
-			/// </summary>
-			public override int GetHashCode() {
-				return 0;
-			}
-		}
-
 		internal String JavaSideName {
 			get {
 				return this.javaSideName;
