@@ -121,11 +121,8 @@ namespace com.renrador.obrabex
 		}
 
 		// recover an object from the release queue, based on its id
-		// because lookup obtains objMap's lock and lock on the release queue
-		//		must be obtained BEFORE objMap's lock, we cannot lock objMap, then obtain the release queue lock to remove from it
-		//		so we remove queued objects OUTSIDE of the objMap lock.
-		// to prevent deadlock with this method, there is no need to lock objMap, as it is protected by the
-		//		release queue lock
+		// the releaser, like lookup, takes objMap's lock before the release queue lock, so the two
+		//		cannot deadlock
 		private void recoverFromReleaseQueue(BELTATRADotNetObjID objID)
 		{
 			lock (releaserQueueLock)
