@@ -90,7 +90,7 @@ namespace com.renrador.solmeno
 
         /// <summary>
         /// The accept loop runs on a background thread; the caller returns once the port listens
-        /// (or the loop has ended, when the port can't be had).
+        /// (a port that can't be had ends the loop with its SocketException).
         /// </summary>
         public void StartListening(object data)
         {
