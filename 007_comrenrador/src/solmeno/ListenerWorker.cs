@@ -111,10 +111,10 @@ namespace com.renrador.solmeno
                                 // Sleep(0) yields the rest of the time slice before each request
                                 // is read.
                                 System.Threading.Thread.Sleep(0);
-                                bool isRecursive;
+                                bool isCompressed;
                                 // A false preamble means the client has ended the conversation,
                                 // which leaves the inner loop and closes the connection.
-                                if (!BELTATRATcpTransportHelper.readPreamble(inputStream, out isRecursive))
+                                if (!BELTATRATcpTransportHelper.readPreamble(inputStream, out isCompressed))
                                 {
                                     break;
                                 }
@@ -123,13 +123,13 @@ namespace com.renrador.solmeno
                                 int uncompressedSize = 0;
                                 // When the preamble flags a compressed body, a second length
                                 // follows the content length, giving the uncompressed size.
-                                if (isRecursive)
+                                if (isCompressed)
                                 {
                                     uncompressedSize = BELTATRATcpTransportHelper.readContentLength(inputStream);
                                 }
 
                                 MemoryStream m_incomingStream = BELTATRATcpTransportHelper.createMemoryStream(inputStream, contentLength,
-                                    isRecursive, uncompressedSize);
+                                    isCompressed, uncompressedSize);
 
                                 IMessage msg;
                                 ITransportHeaders returnHeaders;
