@@ -57,5 +57,39 @@ namespace Tests
                 AppDomain.Unload(domain);
             }
         }
+
+        [Fact]
+        public void AClientThatFailsTheTlsHandshakeIsClosedAndTheSideGoesOn()
+        {
+            // NET_Service's settings with useSSL, on another port; the certificate has no private
+            // key here, so every handshake fails.
+            AppDomainSetup setup = new AppDomainSetup();
+            setup.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory;
+            setup.ConfigurationFile = System.IO.Path.Combine(setup.ApplicationBase, "NetServiceTls.config");
+            System.IO.File.WriteAllText(setup.ConfigurationFile,
+                System.IO.File.ReadAllText(System.IO.Path.Combine(setup.ApplicationBase, "NetService.config")).Replace(
+                    "value=\"" + Port + "\"/>", "value=\"8092\"/><add key=\"useSSL\" value=\"true\"/><add key=\"certificateLocation\" value=\"" +
+                    System.IO.Path.Combine(setup.ApplicationBase, "server.cer") + "\"/>"));
+            AppDomain domain = AppDomain.CreateDomain("NET_Service TLS", null, setup);
+            try
+            {
+                Host host = (Host)domain.CreateInstanceAndUnwrap(typeof(Host).Assembly.FullName, typeof(Host).FullName);
+                host.Start();
+                // More plain TCP clients than the listener has workers: each is closed.
+                for (int i = 0; i < 6; i++)
+                {
+                    using (TcpClient client = new TcpClient("localhost", 8092))
+                    {
+                        client.ReceiveTimeout = 10000;
+                        Assert.Equal(0, client.GetStream().Read(new byte[1], 0, 1));
+                    }
+                }
+                host.Stop();
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
     }
 }

@@ -69,43 +69,44 @@ namespace com.renrador.solmeno
                             System.Threading.Monitor.Wait(objectLock);
                         }
 
-                        Stream myStream;
-                        if (m_useSSL)
-                        {
-                            // With SSL both buffered streams wrap the same SslStream, so reads and
-                            // writes share one encrypted session.
-                            SslStream sslStream = new SslStream(m_TcpClient.GetStream());
-                            try
-                            {
-                                sslStream.AuthenticateAsServer(m_certificate);
-                            }
-                            catch (Exception e)
-                            {
-                                // A failed handshake is wrapped and rethrown, and nothing here
-                                // catches it, so it ends this worker's loop.
-                                throw new RemotingException(Messages.getMessage("LISTENERWORKER_1"), e);
-                            }
-                            myStream = sslStream;
-                        }
-                        else
-                        {
-                            myStream = m_TcpClient.GetStream();
-                        }
-
-                        // Separate buffers are used for reading and writing over the one network
-                        // stream. Nothing reaches the client until the Flush at the end of each
-                        // reply.
-                        Stream inputStream = new BufferedStream(myStream, 4096);
-                        Stream outputStream = new BufferedStream(myStream, 4096);
-
-                        ITransportHeaders outgoingHeaders = new TransportHeaders();
-                        // One sink stack is reused for every request on this connection, with this
-                        // transport sink at the bottom.
-                        ServerChannelSinkStack sinkStack = new ServerChannelSinkStack();
-                        sinkStack.Push(m_Sink, null);
-
                         try
                         {
+                            Stream myStream;
+                            if (m_useSSL)
+                            {
+                                // With SSL both buffered streams wrap the same SslStream, so reads and
+                                // writes share one encrypted session.
+                                SslStream sslStream = new SslStream(m_TcpClient.GetStream());
+                                try
+                                {
+                                    sslStream.AuthenticateAsServer(m_certificate);
+                                }
+                                catch (Exception e)
+                                {
+                                    // A failed handshake is wrapped and rethrown. The catch below
+                                    // logs it, and the worker closes this client and goes back to
+                                    // the pool.
+                                    throw new RemotingException(Messages.getMessage("LISTENERWORKER_1"), e);
+                                }
+                                myStream = sslStream;
+                            }
+                            else
+                            {
+                                myStream = m_TcpClient.GetStream();
+                            }
+
+                            // Separate buffers are used for reading and writing over the one network
+                            // stream. Nothing reaches the client until the Flush at the end of each
+                            // reply.
+                            Stream inputStream = new BufferedStream(myStream, 4096);
+                            Stream outputStream = new BufferedStream(myStream, 4096);
+
+                            ITransportHeaders outgoingHeaders = new TransportHeaders();
+                            // One sink stack is reused for every request on this connection, with this
+                            // transport sink at the bottom.
+                            ServerChannelSinkStack sinkStack = new ServerChannelSinkStack();
+                            sinkStack.Push(m_Sink, null);
+
                             while (true)
                             {
                                 // Sleep(0) yields the rest of the time slice before each request
