@@ -7,7 +7,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Rules the calls from Java rest on: argument conversion and the .NET object registry.
+    /// Rules the calls rest on: argument conversion, the .NET object registry and the address of
+    /// the Java side.
     /// </summary>
     public class RuntimeRulesTests
     {
@@ -50,6 +51,33 @@ namespace Tests
             GeneralizedURI http = new GeneralizedURI("http://javahost/JavaEntry");
             Assert.Equal(new object[] { "javahost", 80, "/JavaEntry" }, new object[] { http.Host, http.Port, http.Path });
             Assert.Equal("localhost", new GeneralizedURI("sharedmem:///BELTATRADispatcher").Host);
+        }
+
+        public class Configurer : MarshalByRefObject
+        {
+            public string JavaSideUrl()
+            {
+                BELTATRARemotingConfiguration.specifyRemotingConfiguration(JavaScheme.http, "javahost", 8088, true);
+                BELTATRARemotingConfiguration.specifyRemotingConfiguration(JavaScheme.binary, 0);
+                BELTATRARemotingConfiguration.Configure();
+                return System.Runtime.Remoting.RemotingConfiguration.GetRegisteredWellKnownClientTypes()[0].ObjectUrl;
+            }
+        }
+
+        [Fact]
+        public void TheJavaSideKeepsItsSslWhenTheLocalSideIsSpecifiedWithout()
+        {
+            // Configuration is once per AppDomain, so it is done in a domain of its own.
+            AppDomain domain = AppDomain.CreateDomain("configured", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                Configurer configurer = (Configurer)domain.CreateInstanceAndUnwrap(typeof(Configurer).Assembly.FullName, typeof(Configurer).FullName);
+                Assert.Equal("https://javahost:8088/BELTATRADispatcher", configurer.JavaSideUrl());
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
         }
     }
 }

@@ -72,7 +72,7 @@ namespace com.renrador.solmeno {
 	    if(hasLocalConfig && localScheme == JavaScheme.binary) {
 		binaryChannelProperties["port"] = localPort.ToString();
 		binaryChannelProperties["J2NUseIPv6"] = m_useIPv6.ToString();
-		binaryChannelProperties["J2NUseSSL"] = m_useSSL.ToString();
+		binaryChannelProperties["J2NUseSSL"] = m_localUseSSL.ToString();
 		binaryChannelProperties["certificateLocation"] = m_serverCertificateLocation;
 	    }
 	    binaryChannelProperties["N2JUseSSL"] = m_useSSL.ToString();
@@ -83,7 +83,7 @@ namespace com.renrador.solmeno {
 	    if(hasLocalConfig && localScheme == JavaScheme.http) {
 		httpChannelProperties["port"] = localPort.ToString();
 		httpChannelProperties["J2NUseIPv6"] = m_useIPv6.ToString();
-		httpChannelProperties["J2NUseSSL"] = m_useSSL.ToString();
+		httpChannelProperties["J2NUseSSL"] = m_localUseSSL.ToString();
 		httpChannelProperties["certificateLocation"] = m_serverCertificateLocation;
 	    }
 	    httpChannelProperties["N2JUseSSL"] = m_useSSL.ToString();
@@ -163,7 +163,7 @@ namespace com.renrador.solmeno {
 		if(localScheme == JavaScheme.binary) {
 		    url = "jtcp://";
 		} else if(localScheme == JavaScheme.http) {
-		    if(m_useSSL) {
+		    if(m_localUseSSL) {
 			url = "https://";
 		    } else {
 			url = "http://";
@@ -493,6 +493,7 @@ namespace com.renrador.solmeno {
 	private static int m_localPort;
 
 	private static bool m_useSSL = false;
+	private static bool m_localUseSSL = false;
 	private static string m_serverCertificateLocation = null;
 
 	private static bool m_useIPv6 = false;
@@ -665,7 +666,7 @@ namespace com.renrador.solmeno {
 	    m_hasLocalConfig = true;
 	    m_localScheme = localScheme;
 	    m_localPort = localPort;
-	    m_useSSL = useSSL;
+	    m_localUseSSL = useSSL;
 	    m_serverCertificateLocation = serverCertificateLocation;
 	    m_useIPv6 = useIPv6;
 	}
@@ -707,6 +708,7 @@ namespace com.renrador.solmeno {
 	    m_localScheme = localScheme;
 	    m_localPort = localPort;
 	    m_useSSL = useSSL;
+	    m_localUseSSL = useSSL;
 	    m_serverCertificateLocation = serverCertificateLocation;
 	    m_useIPv6 = useIPv6;
 	}
