@@ -435,8 +435,9 @@ namespace com.renrador.solmeno {
 
                 // Instance methods that are not transparent by-reference proxies get a body that
                 // throws NotImplementedException and are marked Obsolete, so they stay callable by
-                // name but are never dispatched to Java.
-                if (!mi.isStatic && rvo != ReferenceValueOptions.ByReference) {
+                // name but are never dispatched to Java. An abstract method, and so every instance
+                // method of an interface, gets no body.
+                if (!mi.isStatic && rvo != ReferenceValueOptions.ByReference && (attrs & MethodAttributes.Abstract) == 0) {
 
                     ILGenerator mBuilderGenerator = mBuilder2.GetILGenerator();
 
@@ -445,7 +446,7 @@ namespace com.renrador.solmeno {
 
                     mBuilder2.SetCustomAttribute(obsoleteAttribute);
 
-                } else if (mi.isAbstract) {
+                } else if ((attrs & MethodAttributes.Abstract) != 0) {
                     // do nothing
                 } else {
 
