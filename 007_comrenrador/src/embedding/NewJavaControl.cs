@@ -89,6 +89,9 @@ namespace com.renrador.embedding {
 		//used to keep track of tabs containing the JavaControl
 		private ArrayList surroundingTabs = new ArrayList();
 
+		//used to keep track of the containers whose events are handled here
+		private ArrayList hookedContainers = new ArrayList();
+
 		//
 		//constructor
 		//
@@ -129,11 +132,13 @@ namespace com.renrador.embedding {
 
 		/// <summary>
 		/// Walks from this control up to the top of the tree, hooking each form, panel and tab
-		/// control so that moves, resizes, scrolls and tab switches reach the Java window. Every
-		/// call adds the handlers again without removing the old ones, so repeated parent changes
-		/// make each handler fire more than once.
+		/// control so that moves, resizes, scrolls and tab switches reach the Java window. The
+		/// containers and tabs of the last walk are dropped first, so each handler is added once
+		/// and a former ancestor keeps no reference to this control.
 		/// </summary>
 		private void JavaControl_ParentChanged(object sender, EventArgs e) {
+			unhookContainers();
+			surroundingTabs.Clear();
 			Control container = this;
 
 			//walk up the tree
@@ -158,10 +163,11 @@ namespace com.renrador.embedding {
 				}
 				else if (container is System.Windows.Forms.TabControl) {
 					System.Windows.Forms.TabControl tempTabControl = (System.Windows.Forms.TabControl)container;
-					// Records only the tab selected at hook-up time. That tab is the one holding
-					// this control, and it is what the visibility check compares against later.
-					if (tempTabControl.SelectedTab != null && !surroundingTabs.Contains(tempTabControl.SelectedTab)) {
-						surroundingTabs.Add(tempTabControl.SelectedTab);
+					// Records the tab page holding this control, which is what the visibility
+					// check compares against later, whichever tab is selected now.
+					TabPage ownTab = tempTabControl.TabPages.Cast<TabPage>().FirstOrDefault(page => page.Contains(this));
+					if (ownTab != null && !surroundingTabs.Contains(ownTab)) {
+						surroundingTabs.Add(ownTab);
 					}
 					tempTabControl.Move += new EventHandler(owningForm_Move);
 					tempTabControl.Resize += new EventHandler(owningForm_Resize);
@@ -170,11 +176,45 @@ namespace com.renrador.embedding {
 				// Hooks every ancestor's ParentChanged so that re-parenting higher up the tree
 				// runs this walk again.
 				container.ParentChanged += new EventHandler(JavaControl_ParentChanged);
+				hookedContainers.Add(container);
 				
 				//when we hit the top of the tree, the parent will be null
 				//and the loop will terminate.  
 				container = container.Parent;
 			}
+		}
+
+		/// <summary>
+		/// Removes the handlers that JavaControl_ParentChanged and addMDIParents added.
+		/// </summary>
+		private void unhookContainers() {
+			foreach (Control container in hookedContainers) {
+				if (container is System.Windows.Forms.Form) {
+					System.Windows.Forms.Form tempContainer = (System.Windows.Forms.Form)container;
+					tempContainer.Move -= new EventHandler(owningForm_Move);
+					tempContainer.Resize -= new EventHandler(owningForm_Resize);
+					tempContainer.Activated -= new EventHandler(owningForm_Activated);
+					tempContainer.Deactivate -= new EventHandler(owningForm_Deactivate);
+					tempContainer.Scroll -= new ScrollEventHandler(owningForm_Scroll);
+					tempContainer.FormClosing -= new FormClosingEventHandler(owningForm_FormClosing);
+				}
+				else if (container is System.Windows.Forms.Panel) {
+					System.Windows.Forms.Panel tempPanel = (System.Windows.Forms.Panel)container;
+					tempPanel.Move -= new EventHandler(owningForm_Move);
+					tempPanel.Resize -= new EventHandler(owningForm_Resize);
+					tempPanel.Scroll -= new ScrollEventHandler(owningForm_Scroll);
+				}
+				else if (container is System.Windows.Forms.TabControl) {
+					System.Windows.Forms.TabControl tempTabControl = (System.Windows.Forms.TabControl)container;
+					tempTabControl.Move -= new EventHandler(owningForm_Move);
+					tempTabControl.Resize -= new EventHandler(owningForm_Resize);
+					tempTabControl.SelectedIndexChanged -= new EventHandler(SurroundingTabControl_SelectedIndexChanged);
+				}
+				container.ParentChanged -= new EventHandler(JavaControl_ParentChanged);
+			}
+			hookedContainers.Clear();
+			//the MDI parents are hooked again on the next activation
+			mdiParentsAdded = false;
 		}
 
 		/// <summary>
@@ -325,6 +365,7 @@ namespace com.renrador.embedding {
 
 				parentForm.Scroll += new ScrollEventHandler(owningForm_Scroll);
 				parentForm.FormClosing += new FormClosingEventHandler(owningForm_FormClosing);
+				hookedContainers.Add(parentForm);
 				
 				parentForm = parentForm.MdiParent;
 			}
@@ -407,7 +448,8 @@ namespace com.renrador.embedding {
 			}
 		}
 
-		//show the contained java component again when the panel becomes visible
+		//show the contained java component again when the panel becomes visible,
+		//and hide it when the panel is hidden
 		private void JavaControlPanel_VisibleChanged(object sender, EventArgs e) {
 			//hidden to visible transition
 			if (Visible && jnbw != null && childHwnd != IntPtr.Zero) {
@@ -433,6 +475,10 @@ namespace com.renrador.embedding {
 						jnbw.resizeContainer(newLeft, newTop, newWidth, newHeight);
 					}
 				}
+			}
+			//visible to hidden transition: the separate Java window does not hide by itself
+			else if (!Visible && jnbw != null && childHwnd != IntPtr.Zero) {
+				jnbw.setVisible(false);
 			}
 		}
 		
@@ -460,6 +506,9 @@ namespace com.renrador.embedding {
 		}
 
 		protected override void Dispose(bool disposing ) {
+			if (disposing) {
+				unhookContainers();
+			}
 			if (disposing && components != null) {
 				components.Dispose();
 			}
@@ -585,12 +634,13 @@ namespace com.renrador.embedding {
 		}
 
 		/// <summary>
-		/// Puts the Java window at (0,0) at the panel's size. Unlike the move handlers, it does not
-		/// use screen coordinates.
+		/// Puts the Java window over the panel at the panel's size. Like the move handlers, it
+		/// uses screen coordinates, since the Java window is not a child of the panel.
 		/// </summary>
 		private void setChildSize() {
 			if (jnbw != null && childHwnd != IntPtr.Zero) {
-				MoveWindow(childHwnd, 0, 0, JavaControlPanel.Width, JavaControlPanel.Height, true);
+				Point panelLocation = PointToScreen(Point.Empty);
+				MoveWindow(childHwnd, panelLocation.X, panelLocation.Y, JavaControlPanel.Width, JavaControlPanel.Height, true);
 			}				
 		}
 
